@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FaceCamera : MonoBehaviour {
+	
+	private void Update() {
+		transform.rotation = Camera.main.transform.rotation;
+	}
+	
+}

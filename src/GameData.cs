@@ -1,0 +1,194 @@
+using System;
+
+public abstract class GameData<T> where T : class
+{
+	public const string DEFAULT_USER = "default_user";
+	public const string DEFAULT_GAME_NAME = "game";
+
+	protected string gameName;
+
+	protected IDataFormatter formatter;
+
+	public ISaveGameHeader CurrentHeader { get; protected set; }
+	public T CurrentGame { get; protected set; }
+
+	public abstract string Name { get; }
+	public abstract string Version { get; }
+
+	public GameData(string gameName, IDataFormatter formatter)
+	{
+		this.gameName = gameName;
+		this.formatter = formatter;
+	}
+
+	protected abstract bool SaveOverwrite(SaveGameHeader header, T game);
+
+	public abstract bool AutoSave(string user, string name, string description, T game);
+
+	public abstract bool TryLoad(ISaveGameHeader header, out T value);
+
+	public abstract bool DeleteAll(string user);
+	public bool DeleteAll()
+	{
+		return DeleteAll(DEFAULT_USER);
+	}
+	
+	public abstract bool Delete(ISaveGameHeader header);
+
+	public abstract bool DeleteAutoSave(string user);	
+	public bool DeleteAutoSave()
+	{
+		return DeleteAutoSave(DEFAULT_USER);
+	}
+
+	public abstract bool Initialize();
+
+	public abstract bool TryGetAutoSaveHeader(string user, out ISaveGameHeader header);
+	public bool TryGetAutoSaveHeader(out ISaveGameHeader header)
+	{
+		return TryGetAutoSaveHeader(DEFAULT_USER, out header);
+	}
+
+	public abstract bool TryLoadAutoSave(string user, out T value);
+	public bool TryLoadAutoSave(out T value)
+	{
+		return TryLoadAutoSave(DEFAULT_USER, out value);	
+	}
+
+	public abstract ISaveGameHeader[] GetHeaders(string user);
+	public ISaveGameHeader[] GetHeaders()
+	{
+		return GetHeaders(DEFAULT_USER);
+	}
+
+	public abstract bool Exists(ISaveGameHeader header);
+
+	protected virtual string CreateIdentifier()
+	{
+		return Guid.NewGuid().ToString();
+	}
+
+	public bool Save(ISaveGameHeader header, string name, string description, T game)
+	{
+		return SaveOverwrite(new SaveGameHeader(header.Identifier, name, header.GameName, header.User, Version, description), game);
+	}
+
+	public bool Save(ISaveGameHeader header, string name, T game)
+	{
+		return Save(header, name, header.Description, game);
+	}
+
+	public bool Save(ISaveGameHeader header, T game)
+	{
+		return Save(header, header.Name, game);
+	}
+
+	public bool Save(string user, string name, string description, T game)
+	{
+		return SaveOverwrite(new SaveGameHeader(CreateIdentifier(), name, gameName, user, Version, description), game);
+	}
+
+	public bool Save(string user, string name, T game)
+	{
+		return Save(user, name, string.Empty, game);
+	}
+
+	public bool Save(string user, T game)
+	{
+		return Save(user, DEFAULT_GAME_NAME, game);
+	}
+
+	public bool Save(T game)
+	{
+		return Save(DEFAULT_USER, string.Empty, game);
+	}
+
+	public bool AutoSave(string user, string name, T game)
+	{
+		return AutoSave(user, name, string.Empty, game);
+	}
+
+	public bool AutoSave(string user, T game)
+	{
+		return AutoSave(user, DEFAULT_GAME_NAME, game);
+	}
+
+	public bool AutoSave(T game)
+	{
+		return AutoSave(DEFAULT_USER, game);
+	}
+
+	public ISaveGameHeader GetLatestHeader(string user)
+	{
+		DateTime greatest = DateTime.MinValue;
+		SaveGameHeader latest = null;
+
+		foreach(SaveGameHeader header in GetHeaders(user))
+		{
+			if(header.TimeCreated > greatest)
+			{
+				greatest = header.TimeCreated;
+				latest = header;
+			}
+		}
+
+		return latest;
+	}
+
+	public T GetLatestSave(string user)
+	{
+		return Load(GetLatestHeader(user));
+	}
+
+	T Load(ISaveGameHeader header)
+	{
+		T game = null;
+
+		if(!TryLoad(header, out game))
+		{
+			LogLoadError(header.Identifier);
+		}
+
+		return game;
+	}
+
+	protected void LogSaveHeadersError()
+	{
+		LogError("Could not save headers");
+	}
+
+	protected void LogSaveError()
+	{
+		LogError("Could not save game");
+	}
+
+	protected void LogLoadHeaderError()
+	{
+		LogError("Could not load header");	
+	}
+
+	protected void LogLoadError(string name)
+	{
+		LogError("Could not load {0}", name);
+	}
+
+	protected void LogHeaderIdentifierMismatchWarning(string identifier, string mismatchedIdentifier)
+	{
+		LogWarning("Header identifier mismatch. Expected {0} got {1}", identifier, mismatchedIdentifier);
+	}
+
+	protected void LogVersionWarning(ISaveGameHeader header)
+	{
+		LogWarning("{0} has version {1}", header, header.Version);
+	}
+
+	protected void LogError(string format, params object[] args)
+	{
+		UnityEngine.Debug.LogError(string.Format("[{0}] {1}", Name, string.Format(format, args)));
+	}
+
+	protected void LogWarning(string format, params object[] args)
+	{
+		UnityEngine.Debug.LogWarning(string.Format("[{0}] {1}", Name, string.Format(format, args)));
+	}
+}

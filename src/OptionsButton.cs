@@ -1,0 +1,81 @@
+using UnityEngine;
+using UnityEngine.Assertions;
+using UnityEngine.UI;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+public class OptionsButton : Option
+{
+    private UnityAction buttonEventHandler;
+
+    private Selectable selectable;
+    private Text label;
+    private Text value;
+    private FontSizeFromRectSize valueFontScale;
+    private Button cachedButton;
+
+    private string valueText;
+
+
+    void Awake()
+    {
+        Transform optionRow = GetComponent<Transform>();
+        selectable = optionRow.GetComponentInChildren<Button>();
+
+        Transform labelTransform = optionRow.Find("Label");
+        Transform valueTransform = optionRow.Find("Value");
+
+        label = labelTransform.GetComponentInChildren<Text>();
+        value = valueTransform.GetComponentInChildren<Text>();
+        valueFontScale = valueTransform.GetComponentInChildren<FontSizeFromRectSize>();
+        cachedButton = GetComponentInChildren<Button>();
+    }
+
+    public override void SetAllowedValues(string[] values)
+    {
+        valueFontScale.allowedTexts = values;
+    }
+
+    public override string Label
+    {
+        get { return label.text; }
+        set
+        {
+            label.text = value;
+        }
+    }
+
+    public override string[] Values
+    {
+        get { return new string[] { valueText }; }
+        set
+        {
+            if (value != null && value.Length > 0)
+            {
+                valueText = value[0];
+                this.value.text = valueText;
+            }
+        }
+    }
+
+    public UnityAction Event
+    {
+        get { return buttonEventHandler; }
+        set
+        {
+            if (buttonEventHandler != null)
+            {
+                cachedButton.onClick.RemoveListener(buttonEventHandler);
+            }
+            buttonEventHandler = value;
+            cachedButton.onClick.AddListener(buttonEventHandler);
+        }
+    }
+
+    public override Selectable Selectable
+    {
+        get { return selectable; }
+    }
+
+    public override int Selection { get; set; }
+}

@@ -1,0 +1,9 @@
+/*
+ * Declares an empty component that has only a default constructor and adds no behaviour.
+ */
+using UnityEngine;
+
+public class OuyaGameObject : MonoBehaviour {
+    public OuyaGameObject() : base() {
+    }
+}
