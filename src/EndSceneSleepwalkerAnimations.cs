@@ -264,7 +264,7 @@ public class EndSceneSleepwalkerAnimations : Script
             // The sleepwalker is dropped from 20 units above the spawnpoint, facing the
             // spawnpoint's forward, with its velocity zeroed.
             transform.position = spawnpoint.position + new Vector3(0f, 20f, 0f);
-            EntityMovement entMove = GameObject.GetComponent<EntityMovement>();
+            EndSceneEntityMovement entMove = GameObject.GetComponent<EndSceneEntityMovement>();
             entMove.MoveDirection = spawnpoint.forward;
             transform.LookAt(transform.position + entMove.MoveDirection);
 
@@ -276,7 +276,7 @@ public class EndSceneSleepwalkerAnimations : Script
             // Puts the world into ShortPause for pauseAfterRespawn seconds;
             // EndSceneSleepwalkerState.Update resumes walking when the pause ends.
             EndSceneSleepwalkerState.SetPause(this.pauseAfterRespawn);
-            EndSceneSleepwalkerState.SetState(SleepwalkerState.State.Idle);
+            EndSceneSleepwalkerState.SetState(SleepwalkerState.State.Respawned);
             cachedBobAni.Play("BobRespawnFall01");
             SleepwalkerFootprints footSteps = GameObject.GetComponent<SleepwalkerFootprints>();
             footSteps.InDanger = false;

@@ -63,7 +63,7 @@ public class EndSceneSleepwalkerState : Script
 
         if (sleepwalker != null)
         {
-            EntityMovement movement = sleepwalker.GetComponent<EntityMovement>();
+            EndSceneEntityMovement movement = sleepwalker.GetComponent<EndSceneEntityMovement>();
             if (movement != null)
             {
                 movement.state.StateChanged += MovementStateChanged;

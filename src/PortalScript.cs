@@ -145,7 +145,7 @@ public class PortalScript : Script
         o.transform.position = newPosition;
         o.transform.rotation = linkedTransform.rotation;
 
-        EntityMovement em = o.GetComponent<EntityMovement>();
+        EndSceneEntityMovement em = o.GetComponent<EndSceneEntityMovement>();
         if (em != null)
         {
             em.MoveDirection = linkedTransform.forward;

@@ -1,0 +1,9 @@
+namespace Assets.Scripts.Achievements
+{
+    public enum AchievementPlatformMode
+    {
+        None,
+        GooglePlayGameServices,
+        Logger
+    }
+}
