@@ -3,5 +3,7 @@ using UnityEngine;
 
 public static partial class Scenes
 {
+	static void BuildLoadingScreen() { new GameObject("Loading", typeof(LoadNextLevel)); }
+
 	static void BuildLevel(SceneManager.Level level) { new GameObject("Level " + level); }
 }

@@ -5,7 +5,5 @@ public static partial class Scenes
 {
 	static void BuildMainMenu() { new GameObject("Menu", typeof(MainMenuGUI)); }
 
-	static void BuildLoadingScreen() { new GameObject("Loading", typeof(LoadNextLevel)); }
-
 	static void BuildCredits() { new GameObject("Credits", typeof(Credits3D)); }
 }
