@@ -43,7 +43,7 @@ public class EndSceneWinCamera : MonoBehaviour {
 		nightSkyPlaneEnd.a = 1;
         lightbeamStart = lightbeam.renderer.material.GetColor("_TintColor");
         lightbeamEnd = lightbeam.renderer.material.GetColor("_TintColor");
-        lightbeamEnd.a = 114;
+        lightbeamEnd.a = 114f/255f;
 		
 	}
 	

@@ -105,6 +105,7 @@ public class FileSystemConfiguration : Configuration
 
 	public override bool DeleteAll()
 	{
+		ini = new INI();
 		return PersistenceFileUtility.DeleteConfig(gameName, CONFIG_FILE_NAME);
 	}
 

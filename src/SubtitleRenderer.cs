@@ -108,6 +108,7 @@ public class SubtitleRenderer : MonoBehaviour {
 
     public void ClearSubtitle()
     {
+        text = null;
         cachedText.enabled = false;
     }
 

@@ -25,8 +25,9 @@ public class WorldMusicPlayer : Script
         dangerSource = gameObject.AddComponent<AudioSource>();
 
         dangerSource.clip = dangerSound;
-        dangerSource.volume = dangerVolume;
+        dangerSource.volume = 0f;
         dangerSource.loop = true;
+        dangerSource.Play();
 
         PlayClip(mainMusic, normalVolume);
     }

@@ -40,7 +40,7 @@ namespace UnityEngine
 		public static void RunSeconds(float seconds)
 		{
 			float end = Time.realtimeSinceStartup + seconds - FrameTime / 2f;
-			while (Time.realtimeSinceStartup < end) Frame();
+			while (Time.realtimeSinceStartup < end && !QuitRequested) Frame();
 		}
 
 		public static void Frame()

@@ -42,7 +42,12 @@ namespace UnityEngine
 		public static void SetAxis(string name, float value) { axes[name] = value; }
 		public static void SetMouseButton(int button, bool held) { SetKey(KeyCode.Mouse0 + button, held); }
 		public static void SetMousePosition(Vector3 p) { m_mousePosition = p; }
-		public static void SetTouches(params Touch[] t) { m_touches = t ?? new Touch[0]; }
+		// The first touch also moves the pointer, which stays where it lifted, as on a phone (simulateMouseWithTouches).
+		public static void SetTouches(params Touch[] t)
+		{
+			m_touches = t ?? new Touch[0];
+			if (m_touches.Length > 0) m_mousePosition = m_touches[0].position;
+		}
 
 		internal static void EndFrame()
 		{

@@ -75,7 +75,10 @@ namespace UnityEngine
 				foreach (Component c in go.m_components)
 					if (type.IsInstanceOfType(c) && !c.m_destroyed) found.Add(c);
 			}
-			return found.ToArray();
+			// An array of the asked type, as Unity makes it, so "FindObjectsOfType(t) as T[]" works.
+			Object[] typed = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(typed);
+			return typed;
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object
@@ -198,6 +201,9 @@ namespace UnityEngine
 			if (v == null || v is string || v.GetType().IsPrimitive || v.GetType().IsEnum) return v;
 			Object o = v as Object;
 			if ((object)o != null) { Object m; return map.TryGetValue(o, out m) ? m : o; }
+			// A listener (a UnityEvent's) on an object of the copy calls the copy, as Unity's persistent calls do.
+			Delegate d = v as Delegate;
+			if (d != null) { Object m; return d.Target is Object && map.TryGetValue((Object)d.Target, out m) ? Delegate.CreateDelegate(d.GetType(), m, d.Method) : v; }
 			if (v.GetType().IsValueType || depth > 7) return v;
 			object done;
 			if (memo.TryGetValue(v, out done)) return done;

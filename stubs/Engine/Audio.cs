@@ -22,7 +22,8 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f;
+		float m_volume = 1f;
+		public float volume { get { return m_volume; } set { m_volume = Mathf.Clamp01(value); } }	// 0..1, as in Unity
 		public float pitch = 1f;
 		public bool loop;
 

@@ -44,9 +44,11 @@ namespace UnityEngine
 			set { transform.position = value; }
 		}
 
-		// Moves the body to the position during the next fixed step.
+		// Moves a kinematic body to the position during the next fixed step; a free body is put there at once, as
+		// Unity does, so a later change of its transform in the same step wins.
 		public void MovePosition(Vector3 position)
 		{
+			if (!isKinematic) { this.position = position; return; }
 			moving = true;
 			moveTarget = position;
 		}

@@ -1,0 +1,26 @@
+using UnityEngine;
+using Xunit;
+
+public class MenuCreditsTests : MenuTest
+{
+	[Fact]
+	public void TheEndScenePlaysUntilThePlayerLiesInBedAndTheLightsAreOut()
+	{
+		Load(SceneManager.CREDITS_SCENE);
+		Host.RunSeconds(8f);
+		Assert.True(Object.FindObjectOfType<EndScenePlayerDespawnController>().playerDespawned);
+		Assert.Equal(WorldState.State.Outro, WorldState.CurrentState);
+		Assert.Equal(0f, GameObject.Find("Directional light 1").GetComponent<Light>().intensity);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void EscapeInTheCreditsReturnsToTheMainMenu()
+	{
+		Load(SceneManager.CREDITS_SCENE);
+		Host.RunSeconds(2f);
+		Press(KeyCode.Escape);
+		Assert.Equal(SceneManager.MENU_SCENE, Application.loadedLevelName);
+		Assert.Empty(Host.Exceptions);
+	}
+}
