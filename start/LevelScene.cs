@@ -141,8 +141,7 @@ public static partial class Scenes
 
 		// The plane under the player that the pointer ray hits (PlayerRaycastMovement puts it on layer 27).
 		GameObject plane = Host.Prefab("Movement Plane");
-		BoxCollider planeCollider = null;
-		Host.Build(() => planeCollider = Make("Collider", plane.transform, Vector3.zero, typeof(BoxCollider)).GetComponent<BoxCollider>());
+		BoxCollider planeCollider = plane.AddComponent<BoxCollider>();
 		planeCollider.isTrigger = true;
 		planeCollider.size = new Vector3(200f, 0.01f, 200f);
 

@@ -1,6 +1,7 @@
 // The engine's part of loading a scene: the scenes are not written, so each is built here from code,
 // with the game's own components, when Application.LoadLevel asks for it.
 using System.Collections.Generic;
+using InControl;
 using UnityEngine;
 
 public static partial class Scenes
@@ -22,6 +23,7 @@ public static partial class Scenes
 
 	static void Build(string name)
 	{
+		if (Object.FindObjectOfType<ControllerHandler>() == null) BuildInput();
 		switch (name)
 		{
 			case BOOT: new GameObject("Init", typeof(InitializeGame)); break;
@@ -32,5 +34,17 @@ public static partial class Scenes
 			case SceneManager.CREDITS_SCENE: BuildCredits(); break;
 			default: BuildLevel(SceneManager.Levels.Find(level => level.Scene == name)); break;
 		}
+	}
+
+	/// <summary>
+	/// The input object the game's first scene holds (ControllerHandler keeps it across loads), with the
+	/// on-screen joystick prefab it shows when the virtual controller is chosen.
+	/// </summary>
+	static void BuildInput()
+	{
+		GameObject joystick = Host.Prefab("Virtual Joystick");
+		joystick.AddComponent<UMJDemo_Joystick>();
+		GameObject input = new GameObject("InControl", typeof(InControlManager), typeof(ControllerHandler));
+		input.GetComponent<ControllerHandler>().virtualJoystickPrefab = joystick;
 	}
 }
