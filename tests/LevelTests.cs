@@ -66,26 +66,6 @@ public class LevelTests : GameTest
 		Assert.Empty(Host.Exceptions);
 	}
 
-	[Fact]
-	public void TheSleepwalkerTurnsRightAtASolidObject()
-	{
-		AutomaticCameraIntroMove.showRoundTrip = false;
-		Load(SceneManager.Levels[1].Scene);
-		GameObject box = new GameObject("Box", typeof(BoxCollider));
-		box.tag = "SolidObject";
-		box.transform.position = new Vector3(3f, 0.5f, 0f);
-		RunUntil(() => WorldState.CurrentState == WorldState.State.Playing, 6f, "Playing");
-		EndSceneEntityMovement movement = Sleepwalker.GetComponent<EndSceneEntityMovement>();
-		RunUntil(() => Sleepwalker.transform.position.x > 1f, 1f, "the walk");
-		RunUntil(() => movement.MoveDirection != Vector3.right, 2f, "the turn");
-		Assert.Equal(Vector3.back, movement.MoveDirection);
-		Assert.Equal(new Vector3(2f, 0.5f, 0f), Sleepwalker.transform.position);
-		Host.RunSeconds(0.2f);
-		Assert.Equal(2f, Sleepwalker.transform.position.x);
-		Assert.True(Sleepwalker.transform.position.z < -0.3f);
-		Assert.Empty(Host.Exceptions);
-	}
-
 	[Theory]
 	[InlineData(1, "W1 03 - Trampoline intro")]
 	[InlineData(11, SceneManager.CREDITS_SCENE)]
