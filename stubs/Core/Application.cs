@@ -13,7 +13,6 @@ namespace UnityEngine
 		public float progress { get; internal set; }
 		public bool isDone { get; internal set; }
 		public bool allowSceneActivation = true;
-		public int priority;
 	}
 
 	public static class Application
@@ -25,15 +24,11 @@ namespace UnityEngine
 
 		public static int loadedLevel { get; internal set; }
 		public static string loadedLevelName { get; internal set; }
-		public static int levelCount { get { return Host.SceneNames.Count; } }
 		public static int targetFrameRate = -1;
-		public static bool runInBackground;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static bool genuine { get { return true; } }
 		public static bool genuineCheckAvailable { get { return false; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
-		public static string productName = "Game";
 
 		public static string persistentDataPath
 		{

@@ -65,12 +65,10 @@ namespace UnityEngine
 			set { if (m_enabled == value) return; m_enabled = value; Host.Refresh(this); }
 		}
 
-		public bool isActiveAndEnabled { get { return m_enableSent; } }
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
 
@@ -87,9 +85,7 @@ namespace UnityEngine
 		public void StopCoroutine(IEnumerator routine) { Host.StopCoroutines(this, routine, null); }
 		public void StopCoroutine(Coroutine routine) { Host.StopCoroutines(this, null, routine); }
 		public void StopCoroutine(string methodName) { Host.StopCoroutines(this, null, null, methodName); }
-		public void StopAllCoroutines() { Host.StopCoroutines(this, null, null); }
 
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }

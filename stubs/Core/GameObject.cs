@@ -29,7 +29,6 @@ namespace UnityEngine
 		public string tag { get { return m_tag; } set { m_tag = value; } }
 		public int layer { get; set; }
 		public bool activeSelf { get { return m_activeSelf; } }
-		public bool isStatic { get; set; }
 
 		public bool activeInHierarchy
 		{

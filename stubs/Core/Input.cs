@@ -119,12 +119,10 @@ namespace UnityEngine
 
 		// Virtual buttons and axes (any name: the project's input settings are not here)
 
-		public static bool GetButton(string name) { return buttons.Contains(name); }
 		public static bool GetButtonDown(string name) { return buttons.Contains(name) && !lastButtons.Contains(name); }
 		public static bool GetButtonUp(string name) { return !buttons.Contains(name) && lastButtons.Contains(name); }
 
 		public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0f; }
-		public static float GetAxisRaw(string name) { return GetAxis(name); }
 
 		// Mouse
 

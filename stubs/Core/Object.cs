@@ -44,11 +44,6 @@ namespace UnityEngine
 			Host.QueueDestroy(o, Time.time + t);
 		}
 
-		public static void DestroyImmediate(Object o)
-		{
-			if (!IsNull(o)) Host.DestroyNow(o);
-		}
-
 		public static void DontDestroyOnLoad(Object o)
 		{
 			GameObject go = o as GameObject ?? (o is Component ? ((Component)o).gameObject : null);

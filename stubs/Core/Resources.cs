@@ -26,7 +26,6 @@ namespace UnityEngine
 
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
-		public static AsyncOperation UnloadUnusedAssets() { AsyncOperation op = new AsyncOperation(); op.isDone = true; op.progress = 1f; return op; }
 
 		internal static void Reset() { registered.Clear(); }
 	}
@@ -50,6 +49,5 @@ namespace UnityEngine
 			return string.IsNullOrEmpty(layerName) ? -1 : i;
 		}
 
-		public static string LayerToName(int layer) { return layer >= 0 && layer < layerNames.Length ? layerNames[layer] : ""; }
 	}
 }

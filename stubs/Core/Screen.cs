@@ -12,7 +12,6 @@ namespace UnityEngine
 		public static bool fullScreen = true;
 		public static bool showCursor = true;
 		public static int sleepTimeout = SleepTimeout.SystemSetting;
-		public static float dpi { get { return 160f; } }
 
 		static Screen() { Reset(); }
 
@@ -62,7 +61,6 @@ namespace UnityEngine
 
 		public static string[] names { get { return (string[])levels.Clone(); } }
 
-		public static int GetQualityLevel() { return level; }
 
 		public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
 
@@ -83,7 +81,5 @@ namespace UnityEngine
 		public static int graphicsShaderLevel { get { return 30; } }
 		public static int supportsStencil { get { return 1; } }
 		public static bool supportsImageEffects { get { return true; } }
-		public static bool supportsRenderTextures { get { return true; } }
-		public static int systemMemorySize { get { return 1024; } }
 	}
 }

@@ -41,7 +41,6 @@ namespace UnityEngine
 		}
 
 		// For the host: what was drawn so far in this frame's GUI pass, and in the whole last one.
-		public static IList<GUIDrawn> CurrentFrame { get { return currentFrame; } }
 		public static IList<GUIDrawn> LastFrame { get { return lastFrame; } }
 		// For the host: the control that GUI.FocusControl gave keyboard focus ("" for none).
 		public static string FocusedControl { get; private set; } = string.Empty;

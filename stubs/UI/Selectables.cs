@@ -12,7 +12,6 @@ namespace UnityEngine.UI
 
 		public Mode mode;
 		public Selectable selectOnUp;
-		public Selectable selectOnDown;
 		public Selectable selectOnLeft;
 		public Selectable selectOnRight;
 	}
