@@ -26,36 +26,8 @@ public static partial class Scenes
 		GameObject sun = Make("Directional light", null, new Vector3(0f, 10f, 0f), typeof(Light), typeof(GlobalLight));
 		sun.transform.rotation = Quaternion.Euler(50f, 30f, 0f);
 
-		// The sleepwalker: her first AudioSource snores; a small solid sphere at her feet stands on the floor,
-		// a wider trigger box meets what she walks into before the sphere touches it.
 		Vector3 start = new Vector3(0f, 0.5f, 0f);
-		GameObject sleepwalker = Make("Sleepwalker", null, start, typeof(AudioSource), typeof(Rigidbody), typeof(SphereCollider), typeof(BoxCollider));
-		sleepwalker.tag = "Sleepwalker";
-		sleepwalker.transform.rotation = Quaternion.LookRotation(Vector3.right);
-		sleepwalker.GetComponent<AudioSource>().clip = AudioClip.Create("Snore", 2f);
-		sleepwalker.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation;
-		SphereCollider feet = sleepwalker.GetComponent<SphereCollider>();
-		feet.radius = 0.3f;
-		feet.center = new Vector3(0f, -0.2f, 0f);
-		BoxCollider sense = sleepwalker.GetComponent<BoxCollider>();
-		sense.isTrigger = true;
-		sense.size = Vector3.one * 0.8f;
-		EndSceneEntityMovement movement = sleepwalker.AddComponent<EndSceneEntityMovement>();
-		movement.entityHeight = 0.5f;
-		movement.pausesOnRespawn = true;
-		sleepwalker.AddComponent<EndSceneSleepwalkerState>();
-		sleepwalker.AddComponent<SleepwalkerFootprints>();
-		sleepwalker.AddComponent<FallController>();
-		sleepwalker.AddComponent<EndSceneSleepwalkerAnimations>();
-		sleepwalker.AddComponent<SoundScript>().sounds = new[] { AudioClip.Create("Bump", 0.5f) };
-		sleepwalker.AddComponent<SleepWalkerSnoreSound>();
-		GameObject model = Make("Model", sleepwalker.transform, start);
-		Animation bob = Make("bob-animated", model.transform, start, typeof(Animation)).GetComponent<Animation>();
-		AddClips(bob, WrapMode.Loop, 1f, "BobIdle", "BobWalk", "BobWakeUpFallRepeat");
-		AddClips(bob, WrapMode.Once, 1f, "BobColliding", "BobFallOnBed", "BobWakeUpDog", "BobTrainStopLeft", "BobTrainStopRight",
-			"BobTrainHitLeft", "BobTrainHitRight", "BobRespawnLand01", "BobRespawnFall01");
-		AddClips(bob, WrapMode.Once, 2f, "BobWakeUpFall");
-		Make("SleepwalkerSpawnpoint", null, start, typeof(SleepwalkerSpawnpoint)).transform.rotation = Quaternion.LookRotation(Vector3.right);
+		BuildSleepwalker(start);
 
 		// The bed: GoalTrigger ends the level, EndSceneGoalTrigger is the one the sleepwalker's
 		// animations listen to for the fall on the bed.
@@ -117,6 +89,49 @@ public static partial class Scenes
 		music.GetComponent<WorldMusicPlayer>().dangerSound = AudioClip.Create("Danger", 4f);
 	}
 
+	static void BuildSleepwalker(Vector3 start)
+	{
+		// The sleepwalker: her first AudioSource snores; a small solid sphere at her feet stands on the floor,
+		// a wider trigger box meets what she walks into before the sphere touches it.
+		GameObject sleepwalker = Make("Sleepwalker", null, start, typeof(AudioSource), typeof(Rigidbody), typeof(SphereCollider), typeof(BoxCollider));
+		sleepwalker.tag = "Sleepwalker";
+		sleepwalker.transform.rotation = Quaternion.LookRotation(Vector3.right);
+		sleepwalker.GetComponent<AudioSource>().clip = AudioClip.Create("Snore", 2f);
+		sleepwalker.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation;
+		SphereCollider feet = sleepwalker.GetComponent<SphereCollider>();
+		feet.radius = 0.3f;
+		feet.center = new Vector3(0f, -0.2f, 0f);
+		BoxCollider sense = sleepwalker.GetComponent<BoxCollider>();
+		sense.isTrigger = true;
+		sense.size = Vector3.one * 0.8f;
+		EndSceneEntityMovement movement = sleepwalker.AddComponent<EndSceneEntityMovement>();
+		movement.entityHeight = 0.5f;
+		movement.pausesOnRespawn = true;
+		sleepwalker.AddComponent<EndSceneSleepwalkerState>();
+		sleepwalker.AddComponent<SleepwalkerFootprints>();
+		sleepwalker.AddComponent<FallController>();
+		sleepwalker.AddComponent<EndSceneSleepwalkerAnimations>();
+		sleepwalker.AddComponent<SoundScript>().sounds = new[] { AudioClip.Create("Bump", 0.5f) };
+		sleepwalker.AddComponent<SleepWalkerSnoreSound>();
+		GameObject model = Make("Model", sleepwalker.transform, start);
+		Animation bob = Make("bob-animated", model.transform, start, typeof(Animation)).GetComponent<Animation>();
+		AddClips(bob, WrapMode.Loop, 1f, "BobIdle", "BobWalk", "BobWakeUpFallRepeat");
+		AddClips(bob, WrapMode.Once, 1f, "BobColliding", "BobFallOnBed", "BobWakeUpDog", "BobTrainStopLeft", "BobTrainStopRight",
+			"BobTrainHitLeft", "BobTrainHitRight", "BobRespawnLand01", "BobRespawnFall01");
+		AddClips(bob, WrapMode.Once, 2f, "BobWakeUpFall");
+		Make("SleepwalkerSpawnpoint", null, start, typeof(SleepwalkerSpawnpoint)).transform.rotation = Quaternion.LookRotation(Vector3.right);
+	}
+
+	// The plane under the player that the pointer ray hits (the player's movement puts it on layer 27).
+	static Transform MovementPlane()
+	{
+		GameObject plane = Host.Prefab("Movement Plane");
+		BoxCollider planeCollider = plane.AddComponent<BoxCollider>();
+		planeCollider.isTrigger = true;
+		planeCollider.size = new Vector3(200f, 0.01f, 200f);
+		return plane.transform;
+	}
+
 	static void BuildPlayer()
 	{
 		Vector3 spawn = new Vector3(-1f, 0.5f, -1f);
@@ -139,18 +154,12 @@ public static partial class Scenes
 		GameObject despawnSound = Make("Despawn Sound", player.transform, spawn, typeof(AudioSource));
 		despawnSound.GetComponent<AudioSource>().clip = AudioClip.Create("Despawn", 1f);
 
-		// The plane under the player that the pointer ray hits (PlayerRaycastMovement puts it on layer 27).
-		GameObject plane = Host.Prefab("Movement Plane");
-		BoxCollider planeCollider = plane.AddComponent<BoxCollider>();
-		planeCollider.isTrigger = true;
-		planeCollider.size = new Vector3(200f, 0.01f, 200f);
-
 		player.AddComponent<PlayerState>();
 		player.AddComponent<PlayerGravityHandler>();
 		PlayerRaycastMovement movement = player.AddComponent<PlayerRaycastMovement>();
 		movement.groundMask = 1 | 1 << LayerMask.NameToLayer("Solid Object");
 		movement.deadzoneMask = 0;
-		movement.rotationPrefab = plane.transform;
+		movement.rotationPrefab = MovementPlane();
 		movement.noFriction = new PhysicMaterial("No Friction");
 		movement.normalFriction = new PhysicMaterial("Normal Friction");
 		player.AddComponent<PlayerInteraction>();

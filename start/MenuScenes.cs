@@ -140,26 +140,7 @@ public static partial class Scenes
 		Make("light_beam", null, new Vector3(5f, 3f, 0f), typeof(Renderer)).GetComponent<Renderer>().material = NewMaterial();
 
 		Vector3 start = new Vector3(0f, 0.5f, 0f);
-		GameObject sleepwalker = Make("Sleepwalker", null, start, typeof(AudioSource), typeof(Rigidbody), typeof(SphereCollider), typeof(BoxCollider));
-		sleepwalker.tag = "Sleepwalker";
-		sleepwalker.transform.rotation = Quaternion.LookRotation(Vector3.right);
-		sleepwalker.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation;
-		sleepwalker.GetComponent<SphereCollider>().radius = 0.3f;
-		sleepwalker.GetComponent<SphereCollider>().center = new Vector3(0f, -0.2f, 0f);
-		sleepwalker.GetComponent<BoxCollider>().isTrigger = true;
-		sleepwalker.GetComponent<BoxCollider>().size = Vector3.one * 0.8f;
-		sleepwalker.AddComponent<EndSceneEntityMovement>().entityHeight = 0.5f;
-		sleepwalker.AddComponent<EndSceneSleepwalkerState>();
-		sleepwalker.AddComponent<SleepwalkerFootprints>();
-		sleepwalker.AddComponent<FallController>();
-		sleepwalker.AddComponent<EndSceneSleepwalkerAnimations>();
-		sleepwalker.AddComponent<SoundScript>().sounds = new[] { AudioClip.Create("Bump", 0.5f) };
-		sleepwalker.AddComponent<SleepWalkerSnoreSound>();
-		GameObject model = Make("Model", sleepwalker.transform, start);
-		Animation bob = Make("bob-animated", model.transform, start, typeof(Animation)).GetComponent<Animation>();
-		AddClips(bob, WrapMode.Loop, 1f, "BobIdle", "BobWalk");
-		AddClips(bob, WrapMode.Once, 1f, "BobColliding", "BobFallOnBed", "BobRespawnLand01", "BobRespawnFall01");
-		Make("SleepwalkerSpawnpoint", null, start, typeof(SleepwalkerSpawnpoint)).transform.rotation = Quaternion.LookRotation(Vector3.right);
+		BuildSleepwalker(start);
 
 		GameObject bed = Make("Bed", null, new Vector3(5f, 0f, 0f), typeof(BoxCollider), typeof(EndSceneGoalTrigger));
 		bed.GetComponent<BoxCollider>().isTrigger = true;
@@ -178,13 +159,9 @@ public static partial class Scenes
 			"SubobLongIdle", "Subobidle4legs", "Subobwalk4legs");
 		AddClips(player.transform.Find("Model").GetComponent<Animation>(), WrapMode.Once, 0.5f, "SubobLandLong", "SubobLandShort", "SubobLongIdleStart",
 			"SubobSpawn", "Subobdropping", "SubobjumpIntoFace");
-		GameObject plane = Host.Prefab("Movement Plane");
-		BoxCollider planeCollider = MenuPart(plane.transform, "Collider", typeof(BoxCollider)).GetComponent<BoxCollider>();
-		planeCollider.isTrigger = true;
-		planeCollider.size = new Vector3(200f, 0.01f, 200f);
 		EndScenePlayerMovement movement = player.AddComponent<EndScenePlayerMovement>();
 		movement.groundMask = 1;
-		movement.rotationPrefab = plane.transform;
+		movement.rotationPrefab = MovementPlane();
 		movement.noFriction = new PhysicMaterial("No Friction");
 		movement.normalFriction = new PhysicMaterial("Normal Friction");
 		EndScenePlayerSpawnController spawnController = player.AddComponent<EndScenePlayerSpawnController>();

@@ -17,11 +17,23 @@ public abstract class GameTest : IDisposable
 		Debug.LogToConsole = false;
 		Application.SetPersistentDataPath(DataPath);
 		Scenes.Install();
+		Clean();
 	}
 
 	public void Dispose()
 	{
+		Clean();
 		Host.Reset();
+	}
+
+	/// <summary>The game's settings statics at their defaults and an empty configuration, before and after.</summary>
+	static void Clean()
+	{
+		GlobalVariables.isAndroidTV = false;
+		ControllerHandler.useVirtualJoystick = false;
+		AudioManager.active = true;
+		AudioListener.volume = 1f;
+		PersistenceManager.Configuration.DeleteAll();
 	}
 
 	/// <summary>Loads a scene as the game does and runs its first frame.</summary>

@@ -7,7 +7,7 @@ public class MenuCreditsTests : MenuTest
 	public void TheEndScenePlaysUntilThePlayerLiesInBedAndTheLightsAreOut()
 	{
 		Load(SceneManager.CREDITS_SCENE);
-		Host.RunSeconds(8f);
+		Host.RunSeconds(10f);
 		Assert.True(Object.FindObjectOfType<EndScenePlayerDespawnController>().playerDespawned);
 		Assert.Equal(WorldState.State.Outro, WorldState.CurrentState);
 		Assert.Equal(0f, GameObject.Find("Directional light 1").GetComponent<Light>().intensity);

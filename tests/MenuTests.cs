@@ -5,26 +5,8 @@ using UnityEngine.UI;
 using Xunit;
 
 // Menu tests start from an empty configuration and the settings statics at their defaults, and leave them so.
-public abstract class MenuTest : GameTest, IDisposable
+public abstract class MenuTest : GameTest
 {
-	protected MenuTest() { Clean(); }
-
-	void IDisposable.Dispose()
-	{
-		Clean();
-		Dispose();
-	}
-
-	static void Clean()
-	{
-		GlobalVariables.isAndroidTV = false;
-		ControllerHandler.useVirtualJoystick = false;
-		AudioManager.active = true;
-		AudioListener.volume = 1f;
-		foreach (string key in new[] { "ShowControllerSchemeMenu", "VirtualController", "Audio", "Language", "ImageEffects", "Antialiasing", "AndroidResolution" })
-			PersistenceManager.Configuration.DeleteKey(key);
-	}
-
 	/// <summary>Loads the main menu and waits until its buttons have faded in.</summary>
 	protected static void OpenMenu()
 	{

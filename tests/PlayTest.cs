@@ -5,25 +5,8 @@ using InControl;
 using UnityEngine;
 using Xunit;
 
-public abstract class PlayTest : GameTest, IDisposable
+public abstract class PlayTest : GameTest
 {
-	protected PlayTest() { Clean(); }
-
-	void IDisposable.Dispose()
-	{
-		Clean();
-		Dispose();
-	}
-
-	static void Clean()
-	{
-		GlobalVariables.isAndroidTV = false;
-		ControllerHandler.useVirtualJoystick = false;
-		AudioManager.active = true;
-		AudioListener.volume = 1f;
-		PersistenceManager.Configuration.DeleteAll();
-	}
-
 	protected static GameObject Player { get { return GameObject.FindWithTag("Player"); } }
 	protected static InputDevice Pad { get { return InputManager.ActiveDevice; } }
 
