@@ -1,7 +1,8 @@
 // The start example: does the engine's part and no more. It builds the first scene (a GameObject with
 // InitializeGame, or the scene named as the first argument), runs the frame loop, and prints what the
 // game logs and each scene it loads. Lines on standard input drive it: "run SECONDS", "click X Y"
-// (screen pixels, y up), "key NAME" (a KeyCode, pressed for one frame), "screen" (what the GUI drew), "quit".
+// (screen pixels, y up), "key NAME" (a KeyCode, pressed for one frame), "button NAME" (clicks the UI button
+// of that object, as the engine's input module would), "screen" (what the GUI drew), "quit".
 using System;
 using UnityEngine;
 
@@ -23,6 +24,7 @@ static class Program
 			if (word[0] == "run") Host.RunSeconds(float.Parse(word[1]));
 			if (word[0] == "click") Click(new Vector3(float.Parse(word[1]), float.Parse(word[2]), 0f));
 			if (word[0] == "key") Press((KeyCode)Enum.Parse(typeof(KeyCode), word[1]));
+			if (word[0] == "button") GameObject.Find(line.Substring(7)).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 			if (word[0] == "screen") foreach (GUIDrawn drawn in GUI.LastFrame) Console.WriteLine("  " + drawn);
 		}
 		Console.WriteLine("Scene at the end: " + Application.loadedLevelName + (Host.QuitRequested ? " (the game quit)" : ""));
