@@ -1,9 +1,10 @@
 // A level scene and the loading screen, built from code as the engine would load them. Every level has
 // the same plain layout: a floor (top at y = 0) under whole cells x = -1..8, z = -1..1; the sleepwalker
-// starts at (0, 0.5, 0) walking toward +x, the bed's goal trigger is the cell x = 5, the player drops in
+// starts at (0, 0.5, 0) walking toward +x, the bed's goal trigger is the cell x = 5 (its solid frame x = 6), the player drops in
 // at (-1, 0.5, -1). HARD levels add a key on the path (x = 2) and the door beside it (x = 3, z = 1).
 using System;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
@@ -39,6 +40,7 @@ public static partial class Scenes
 		bed.GetComponent<BedScript>().spotlight = Make("Spotlight", bed.transform, new Vector3(5f, 4f, 0f), typeof(Light)).GetComponent<Light>();
 		AddClips(Make("BedModel05", bed.transform, bed.transform.position, typeof(Animation)).GetComponent<Animation>(), WrapMode.Once, 1f, "BedDeforming");
 		Make("FallOnBedHead", bed.transform, new Vector3(5f, 1f, -1f)); // beside the path, in line with the player's spawn
+		BedFrame(bed);
 
 		if (level.IsHard)
 		{
@@ -87,6 +89,12 @@ public static partial class Scenes
 		GameObject music = Make("Music", null, Vector3.zero, typeof(AudioSource), typeof(WorldMusicPlayer), typeof(FPSManager));
 		music.GetComponent<WorldMusicPlayer>().mainMusic = AudioClip.Create("Music", 60f);
 		music.GetComponent<WorldMusicPlayer>().dangerSound = AudioClip.Create("Danger", 4f);
+	}
+
+	// The solid frame at the bed's head end, one cell past its trigger, against which she stops in bed.
+	static void BedFrame(GameObject bed)
+	{
+		Make("Frame", bed.transform, bed.transform.position + new Vector3(1f, 0.5f, 0f), typeof(BoxCollider));
 	}
 
 	static void BuildSleepwalker(Vector3 start)
@@ -199,9 +207,11 @@ public static partial class Scenes
 		MenuButton(available, "Next Level Button", menu.NextLevel);
 		MenuButton(available, "Show Controls Button", controls.FadeIn);
 		GameObject sound = Make("Sound Button", available.transform, bar.transform.position, typeof(RectTransform), typeof(Image), typeof(ToggleImage), typeof(Toggle));
-		sound.GetComponent<ToggleImage>().onSprites = sound.GetComponent<ToggleImage>().offSprites = new[] { NewSprite() };
+		ToggleImage soundImage = OnOffImage(sound);
 		sound.AddComponent<SoundButtonBinding>();
-		Make("Virtual Controller Button", available.transform, bar.transform.position, typeof(RectTransform), typeof(Image), typeof(Toggle), typeof(VirtualControllerBinding));
+		sound.GetComponent<Toggle>().onValueChanged.AddListener(on => { menu.SoundEnabled = on; soundImage.On = on; });
+		Make("Virtual Controller Button", available.transform, bar.transform.position, typeof(RectTransform), typeof(Image), typeof(Toggle), typeof(VirtualControllerBinding))
+			.GetComponent<Toggle>().onValueChanged.AddListener(on => menu.VirtualControllerEnabled = on);
 		bar.SetActive(false);
 
 		GameObject hud = Make("HUD", null, middle, typeof(RectTransform));
@@ -210,17 +220,40 @@ public static partial class Scenes
 		ImageSwapper swapper = Make("FastForward Image", fastForward.transform, middle, typeof(RectTransform), typeof(Image), typeof(ImageSwapper)).GetComponent<ImageSwapper>();
 		swapper.images = new[] { NewSprite(), NewSprite() };
 		GameObject pauseImage = Make("Pause Button", layout.transform, middle, typeof(RectTransform), typeof(Image), typeof(ToggleImage));
-		pauseImage.GetComponent<ToggleImage>().onSprites = pauseImage.GetComponent<ToggleImage>().offSprites = new[] { NewSprite() };
 		HUDController hudController = hud.AddComponent<HUDController>();
 		hudController.defaultFastForwardImageSwapper = swapper;
 		PauseButton pause = hud.AddComponent<PauseButton>();
-		pause.standardPauseToggleImage = pauseImage.GetComponent<ToggleImage>();
+		pause.standardPauseToggleImage = OnOffImage(pauseImage);
 		pause.ingameMenu = menu;
 		Button pauseButton = pauseImage.AddComponent<Button>();
 		pauseButton.onClick.AddListener(() => pause.IsPaused = !pause.IsPaused);
+		JoinPointer(fastForward, hudController.FastForwardPointerDown, hudController.FastForwardPointerUp);
+		JoinPointer(pauseImage, hudController.PauseButtonDownEvent, hudController.PauseButtonUpEvent);
+		layout.SetActive(false);	// HUDController shows it while the level is played
 	}
 
-	static void MenuButton(GameObject parent, string name, UnityEngine.Events.UnityAction action)
+	static ToggleImage OnOffImage(GameObject button)
+	{
+		ToggleImage image = button.GetComponent<ToggleImage>();
+		image.onSprites = new[] { NewSprite() };
+		image.offSprites = new[] { NewSprite() };
+		return image;
+	}
+
+	// An EventTrigger that calls down and up when the object is pressed and let go.
+	static void JoinPointer(GameObject pressed, UnityAction down, UnityAction up)
+	{
+		EventTrigger trigger = pressed.AddComponent<EventTrigger>();
+		foreach (EventTriggerType id in new[] { EventTriggerType.PointerDown, EventTriggerType.PointerUp })
+		{
+			EventTrigger.Entry entry = new EventTrigger.Entry { eventID = id };
+			UnityAction action = id == EventTriggerType.PointerDown ? down : up;
+			entry.callback.AddListener(data => action());
+			trigger.delegates.Add(entry);
+		}
+	}
+
+	static void MenuButton(GameObject parent, string name, UnityAction action)
 	{
 		Make(name, parent.transform, parent.transform.position, typeof(RectTransform), typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(action);
 	}

@@ -148,6 +148,7 @@ public static partial class Scenes
 		Make("Spotlight", bed.transform, new Vector3(5f, 4f, 0f), typeof(Light));
 		AddClips(Make("BedModel05", bed.transform, bed.transform.position, typeof(Animation)).GetComponent<Animation>(), WrapMode.Once, 1f, "BedDeforming");
 		Make("FallOnBedHead", bed.transform, new Vector3(5f, 1f, -1f));
+		BedFrame(bed);
 
 		Vector3 spawn = new Vector3(-1f, 0.5f, -1f);
 		Make("PlayerSpawnpoint", null, spawn, typeof(PlayerSpawnpoint));

@@ -30,6 +30,7 @@ public class BootTests : MenuTest
 		Host.Run(5);
 		Assert.True(Social.localUser.authenticated);
 		Assert.Equal(SceneManager.MENU_SCENE, Application.loadedLevelName);
+		Assert.Empty(Object.FindObjectsOfType<UMJDemo_Joystick>());	// the first scene's input object is kept, its stick hidden
 		Assert.Empty(Host.Exceptions);
 	}
 }

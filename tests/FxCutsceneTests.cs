@@ -4,60 +4,23 @@ using Xunit;
 
 public class FxCutsceneTests : GameTest
 {
-	static GameObject Camera()
+	// The cutscene scene (start/CutsceneScenes.cs): three parts; the first fades the screen and sound in while
+	// the camera moves to the second, a clip starts relative to the second part, and after the last part the
+	// next scene is loaded.
+	static CutsceneHandler LoadCutscene(out AudioSource clip)
 	{
-		GameObject cam = new GameObject("Main Camera", typeof(Camera));
-		cam.tag = "MainCamera";
-		return cam;
-	}
-
-	static ScenePart Part(Transform parent, string name, float x, float size, params FadeType[] types)
-	{
-		GameObject go = new GameObject(name, typeof(ScenePart));
-		go.transform.parent = parent;
-		go.transform.position = new Vector3(x, 0f, 0f);
-		go.camera.orthographicSize = size;
-		ScenePart part = go.GetComponent<ScenePart>();
-		part.timeToNext = 1f;
-		part.types = types;
-		return part;
-	}
-
-	// Three parts: the first fades the screen and sound in while the camera moves to the second,
-	// a clip starts relative to the second part, and after the last part the next scene is loaded.
-	static CutsceneHandler BuildCutscene(out AudioSource clip)
-	{
-		CutsceneHandler handler = null;
-		AudioSource source = null;
-		Host.Build(() =>
-		{
-			Camera();
-			GameObject go = new GameObject("Cutscene", typeof(GUITexture), typeof(AudioSource));
-			handler = go.AddComponent<CutsceneHandler>();
-			handler.skiptextStyle = new GUIStyle();
-			handler.showWorkInProgressText = false;
-			Part(go.transform, "Part0", 0f, 5f, FadeType.FadeScreenIn, FadeType.FadeSoundIn, FadeType.Movement);
-			Part(go.transform, "Part1", 10f, 3f);
-			Part(go.transform, "Part2", 20f, 3f);
-			GameObject music = new GameObject("Music", typeof(AudioSource));
-			source = music.audio;
-			source.clip = AudioClip.Create("music", 10f);
-			CutsceneAudio audio = music.AddComponent<CutsceneAudio>();
-			audio.startTimerelativeTo = "Part1";
-			audio.startTime = 0.2f;
-			audio.endTime = 0.6f;
-		});
-		clip = source;
-		return handler;
+		Load(Scenes.CUTSCENE);
+		clip = GameObject.Find("Music").audio;
+		return Object.FindObjectOfType<CutsceneHandler>();
 	}
 
 	[Fact]
 	public void CutsceneFadesAndMovesThroughItsPartsThenLoadsTheNextScene()
 	{
 		AudioSource clip;
-		CutsceneHandler handler = BuildCutscene(out clip);
+		CutsceneHandler handler = LoadCutscene(out clip);
 		GUITexture black = handler.guiTexture;
-		Camera cam = UnityEngine.Camera.main;
+		Camera cam = Camera.main;
 		Assert.Equal(1f, black.color.a);
 		Assert.Equal(5f, cam.orthographicSize);
 
@@ -77,7 +40,7 @@ public class FxCutsceneTests : GameTest
 
 		Assert.Empty(Host.Exceptions);
 		Host.RunSeconds(1f);
-		Assert.NotNull(Application.loadedLevelName);
+		Assert.NotEqual(Scenes.CUTSCENE, Application.loadedLevelName);
 		Assert.Equal(SceneManager.MENU_SCENE, SceneManager.Instance.TargetScene);
 	}
 
@@ -85,7 +48,7 @@ public class FxCutsceneTests : GameTest
 	public void EscapeSkipsTheCutscene()
 	{
 		AudioSource clip;
-		BuildCutscene(out clip);
+		LoadCutscene(out clip);
 		Host.Run(3);
 		Press(KeyCode.Escape);
 		Assert.Equal(SceneManager.LOADING_SCENE, Application.loadedLevelName);
@@ -97,14 +60,14 @@ public class FxCutsceneTests : GameTest
 	public void OnlyASecondTapWhileTheHintShowsSkips()
 	{
 		AudioSource clip;
-		foreach (ScenePart part in BuildCutscene(out clip).GetComponentsInChildren<ScenePart>(true)) part.timeToNext = 10f;
+		foreach (ScenePart part in LoadCutscene(out clip).GetComponentsInChildren<ScenePart>(true)) part.timeToNext = 10f;
 		Host.Frame();
 		Tap();
 		Assert.Equal(1f, GUI.LastFrame.Single(d => d.Text == "Tap again to skip").Color.a);
 		Host.RunSeconds(2.5f);
 		Assert.Equal(0f, GUI.LastFrame.Single(d => d.Text == "Tap again to skip").Color.a);
 		Tap();
-		Assert.Null(Application.loadedLevelName);
+		Assert.Equal(Scenes.CUTSCENE, Application.loadedLevelName);
 		Tap();
 		Assert.Equal(SceneManager.LOADING_SCENE, Application.loadedLevelName);
 	}
@@ -117,23 +80,11 @@ public class FxCutsceneTests : GameTest
 		Host.Frame();
 	}
 
-	static CutsceneMoviePlayer BuildMovie(float movieSeconds)
+	// The movie scene: a five-second movie that the viewer may cancel after movieSeconds.
+	static void LoadMovie(float movieSeconds)
 	{
 		Handheld.MovieSeconds = movieSeconds;
-		CutsceneMoviePlayer player = null;
-		Host.Build(() =>
-		{
-			Camera();
-			GameObject go = new GameObject("Movie", typeof(FullScreenColorFade));
-			CutSceneGUI gui = go.AddComponent<CutSceneGUI>();
-			gui.buttonStyle = new GUIStyle();
-			gui.skipRect16x10 = new Rect(50, 40, 20, 10);
-			gui.restartRect16x10 = new Rect(50, 60, 20, 10);
-			player = go.AddComponent<CutsceneMoviePlayer>();
-			player.movieName = "intro";
-			player.videoLength = 5f;
-		});
-		return player;
+		Load(Scenes.MOVIE);
 	}
 
 	static void ClickButton(string text)
@@ -146,7 +97,7 @@ public class FxCutsceneTests : GameTest
 	public void AMoviePlayedToItsEndMutesTheBellAndLoadsTheNextScene()
 	{
 		new GameObject("Audio", typeof(AudioHolder)).GetComponent<AudioHolder>().PlayClipOnce(AudioClip.Create("bell", 9f));
-		BuildMovie(5f);
+		LoadMovie(5f);
 		Host.Run(3);
 		Assert.Equal("intro_iOS_Android.mp4", Handheld.LastMovie);
 		Assert.Equal(0f, GameObject.Find("OneShot").audio.volume);	// the bell before the movie is muted
@@ -158,7 +109,7 @@ public class FxCutsceneTests : GameTest
 	[Fact]
 	public void ACancelledMovieOffersRestartOrSkip()
 	{
-		BuildMovie(2f);
+		LoadMovie(2f);
 		Host.RunSeconds(2.5f);
 		Assert.Contains(GUI.LastFrame, d => d.Text == "Skip");
 		ClickButton("Restart");
@@ -178,7 +129,7 @@ public class FxCutsceneTests : GameTest
 	[Fact]
 	public void APadPicksSkipAfterACancelledMovie()
 	{
-		BuildMovie(2f);
+		LoadMovie(2f);
 		Host.RunSeconds(2.5f);
 		InControl.InputDevice pad = InControl.InputManager.ActiveDevice;
 		foreach (float y in new[] { -1f, 0f, 1f, 0f })

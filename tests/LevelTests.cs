@@ -25,9 +25,11 @@ public class LevelTests : GameTest
 		Assert.Equal(SceneManager.LOADING_SCENE, Application.loadedLevelName);
 		RunUntil(() => Application.loadedLevelName == LevelOne.Scene, 5f, "level one");
 		Host.Frame();
+		Color ambient = RenderSettings.ambientLight;
 
-		// FadeIn gives way to the intro at once; the camera flies from the bed to the sleepwalker.
+		// FadeIn gives way to the intro at once; the camera flies from the bed to the sleepwalker. The HUD waits for play.
 		Assert.Equal(WorldState.State.Intro, WorldState.CurrentState);
+		Assert.Null(GameObject.Find("Pause Button"));
 		Transform camera = Camera.main.transform;
 		Vector3 flightEnd = GameObject.Find("CameraPathNode 2").transform.position;
 		Assert.NotEqual(flightEnd, camera.position);
@@ -56,6 +58,9 @@ public class LevelTests : GameTest
 		Assert.Equal("Horizontal Layout", next.transform.parent.name);
 		RunUntil(() => PlayerState.CurrentState == PlayerState.State.Despawning, 3f, "the player's jump onto the bed");
 		RunUntil(() => WorldState.CurrentState == WorldState.State.Outro, 3f, "Outro");
+		Host.RunSeconds(5f);
+		Assert.InRange(Sleepwalker.transform.position.x, 4f, 5.5f);	// she stays in her bed
+		Assert.InRange(Sleepwalker.transform.position.y, 0f, 1f);
 
 		next.GetComponent<Button>().onClick.Invoke();
 		Assert.Equal(WorldState.State.FadeOut, WorldState.CurrentState);
@@ -63,6 +68,7 @@ public class LevelTests : GameTest
 		RunUntil(() => Application.loadedLevelName == SceneManager.Levels[1].Scene, 5f, "level two");
 		Host.Frame();
 		Assert.Equal(WorldState.State.PrePlay, WorldState.CurrentState);
+		Assert.Equal(ambient, RenderSettings.ambientLight);	// each scene starts in its own light
 		Assert.Empty(Host.Exceptions);
 	}
 

@@ -14,11 +14,16 @@ public abstract class MenuTest : GameTest
 		Host.RunSeconds(2f);
 	}
 
-	/// <summary>Clicks what IMGUI drew last frame with this text or control name, then lets menus fade.</summary>
+	/// <summary>Taps what IMGUI drew last frame with this text or control name, then lets menus fade.</summary>
 	protected static void ClickOn(string textOrName, float wait = 2f)
 	{
 		GUIDrawn drawn = GUI.LastFrame.First(d => d.Text == textOrName || d.Name == textOrName);
-		Click(drawn.Rect.center.x, Screen.height - drawn.Rect.center.y);
+		Vector2 finger = new Vector2(drawn.Rect.center.x, Screen.height - drawn.Rect.center.y);
+		Input.SetTouches(new Touch(0, finger, TouchPhase.Began));
+		Host.Frame();
+		Input.SetTouches(new Touch(0, finger, TouchPhase.Ended));
+		Host.Frame();
+		Input.SetTouches();
 		Host.RunSeconds(wait);
 	}
 

@@ -79,7 +79,6 @@ public class PlayControlTests : PlayTest
 		{
 			Input.SetMousePosition(pointer);
 			Input.SetMouseButton(0, true);
-			Input.SetButton("Mouse Move", true);
 		}
 		Host.RunSeconds(0.3f);
 		Vector3 moved = Player.transform.position - start;
@@ -90,7 +89,6 @@ public class PlayControlTests : PlayTest
 		Host.Frame();
 		Input.SetTouches();
 		Input.SetMouseButton(0, false);
-		Input.SetButton("Mouse Move", false);
 		Host.RunSeconds(1f);
 		Assert.Equal(0f, line.color.a, 2);
 		Assert.Empty(Host.Exceptions);

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -12,7 +13,8 @@ public class PlayHudTests : PlayTest
 		Play();
 		ImageSwapper button = Object.FindObjectOfType<ImageSwapper>();
 		Host.RunSeconds(0.5f);
-		Input.SetKey(KeyCode.F, true);
+		EventTrigger hold = GameObject.Find("FastForward").GetComponent<EventTrigger>();
+		hold.OnPointerDown(new BaseEventData());
 		Pad.Direction.SetValue(0.7071f, 0.7071f);
 		Host.Frame();
 		Assert.Same(button.images[1], Shown(button));
@@ -22,7 +24,7 @@ public class PlayHudTests : PlayTest
 		Assert.Equal(1.5f, Time.time - time, 2);
 		AssertNear(start, Player.transform.position);
 
-		Input.SetKey(KeyCode.F, false);
+		hold.OnPointerUp(new BaseEventData());
 		Pad.Direction.SetValue(0f, 0f);
 		Host.Frame();
 		Assert.Equal(1f, Time.timeScale);

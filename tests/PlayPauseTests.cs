@@ -49,9 +49,11 @@ public class PlayPauseTests : PlayTest
 	{
 		Play();
 		Press(KeyCode.Escape);
-		Menu.SoundEnabled = false;
-		Menu.VirtualControllerEnabled = true;
+		GameObject sound = GameObject.Find("Sound Button");
+		sound.GetComponent<Toggle>().isOn = false;
+		GameObject.Find("Virtual Controller Button").GetComponent<Toggle>().isOn = true;
 		Assert.Equal(0f, AudioListener.volume);
+		Assert.Same(sound.GetComponent<ToggleImage>().offSprites[0], sound.GetComponent<Image>().sprite);
 		Assert.False(PersistenceManager.Configuration.GetBool(InitializeGame.AUDIO_KEY, true));
 		Press(KeyCode.Escape);
 		Assert.True(PersistenceManager.Configuration.GetBool(InitializeGame.VIRTUAL_CONTROLLER_KEY, false));

@@ -28,7 +28,6 @@ namespace UnityEngine
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static bool genuine { get { return true; } }
 		public static bool genuineCheckAvailable { get { return false; } }
-		public static bool isPlaying { get { return true; } }
 
 		public static string persistentDataPath
 		{
@@ -50,22 +49,10 @@ namespace UnityEngine
 		public static void RegisterLogCallback(LogCallback handler) { logHandler = handler; }
 
 		// Loads happen at the end of the frame (Host).
-		public static void LoadLevel(int index)
-		{
-			if (index < 0 || index >= Host.SceneNames.Count) { Debug.LogError("Level index " + index + " is not in the build settings."); return; }
-			Host.RequestLoad(Host.SceneNames[index], index);
-		}
-
 		public static void LoadLevel(string name)
 		{
 			int index = LevelIndex(name);
 			if (index >= -1) Host.RequestLoad(name, index);
-		}
-
-		public static AsyncOperation LoadLevelAsync(int index)
-		{
-			if (index < 0 || index >= Host.SceneNames.Count) { Debug.LogError("Level index " + index + " is not in the build settings."); return null; }
-			return Host.RequestLoadAsync(Host.SceneNames[index], index);
 		}
 
 		public static AsyncOperation LoadLevelAsync(string name)

@@ -10,25 +10,15 @@ namespace UnityEngine
 		public static bool isDebugBuild = false;	// the game is a release build; the host may set it
 
 		public static void Log(object message) { Write(LogType.Log, message); }
-		public static void Log(object message, Object context) { Write(LogType.Log, message); }
 		public static void LogWarning(object message) { Write(LogType.Warning, message); }
-		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
 		public static void LogError(object message) { Write(LogType.Error, message); }
-		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
 
 		public static void LogException(Exception e)
 		{
 			Emit(LogType.Exception, e.GetType().Name + ": " + e.Message, e.StackTrace ?? "");
 		}
 
-		public static void LogException(Exception e, Object context) { LogException(e); }
-
-		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
 
 		static void Write(LogType type, object message)
 		{

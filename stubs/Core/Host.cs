@@ -148,7 +148,7 @@ namespace UnityEngine
 		{
 			if (building > 0 || c.m_destroyed) return;
 			GameObject go = c.m_gameObject;
-			if (!go.activeInHierarchy && c is MonoBehaviour) StopCoroutines((MonoBehaviour)c, null, null);
+			if (!go.activeInHierarchy && c is MonoBehaviour) StopCoroutines((MonoBehaviour)c);
 			if (!c.m_awoken && go.activeInHierarchy)
 			{
 				c.m_awoken = true;
@@ -245,19 +245,16 @@ namespace UnityEngine
 			}
 			Coroutine co = new Coroutine();
 			co.owner = owner;
-			co.routine = routine;
 			co.stack.Push(routine);
 			coroutines.Add(co);
 			Step(co);
 			return co;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine, Coroutine which, string methodName = null)
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in coroutines)
-				if (co.owner == (object)owner && (routine == null || co.routine == routine)
-					&& (which == null || co == which) && (methodName == null || co.methodName == methodName))
-					co.done = true;
+				if (co.owner == (object)owner) co.done = true;
 			coroutines.RemoveAll(co => co.done);
 		}
 
@@ -338,7 +335,7 @@ namespace UnityEngine
 					if (c.m_enableSent) { c.m_enableSent = false; Send(c, "OnDisable", null); }
 				foreach (Component c in all)
 				{
-					if (c is MonoBehaviour) StopCoroutines((MonoBehaviour)c, null, null);
+					if (c is MonoBehaviour) StopCoroutines((MonoBehaviour)c);
 					if (c.m_awoken) Send(c, "OnDestroy", null);
 				}
 				foreach (Component c in all)
@@ -354,7 +351,7 @@ namespace UnityEngine
 			{
 				if (comp is Transform) { Debug.LogError("Can't destroy Transform component of '" + comp.name + "'."); return; }
 				if (comp.m_enableSent) { comp.m_enableSent = false; Send(comp, "OnDisable", null); }
-				if (comp is MonoBehaviour) StopCoroutines((MonoBehaviour)comp, null, null);
+				if (comp is MonoBehaviour) StopCoroutines((MonoBehaviour)comp);
 				if (comp.m_awoken) Send(comp, "OnDestroy", null);
 				comp.m_destroyed = true;
 				components.Remove(comp);
@@ -410,6 +407,7 @@ namespace UnityEngine
 			Application.loadedLevel = index;
 			Application.loadedLevelName = name;
 			Time.levelLoadTime = Time.time;
+			RenderSettings.Reset();	// each scene brings its own lighting
 			Build(delegate { if (SceneBuilder != null) SceneBuilder(name); });
 			SendToAll("OnLevelWasLoaded", index);
 		}

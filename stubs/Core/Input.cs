@@ -18,8 +18,6 @@ namespace UnityEngine
 
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
 		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
@@ -32,6 +30,8 @@ namespace UnityEngine
 		static Vector3 m_mousePosition;
 		static Touch[] m_touches = new Touch[0];
 		static Dictionary<string, KeyCode> names;
+		static readonly Dictionary<string, KeyCode[]> buttonKeys = new Dictionary<string, KeyCode[]>();
+		static bool touchHoldsMouse;
 
 		public static bool multiTouchEnabled = true;
 
@@ -42,11 +42,18 @@ namespace UnityEngine
 		public static void SetAxis(string name, float value) { axes[name] = value; }
 		public static void SetMouseButton(int button, bool held) { SetKey(KeyCode.Mouse0 + button, held); }
 		public static void SetMousePosition(Vector3 p) { m_mousePosition = p; }
-		// The first touch also moves the pointer, which stays where it lifted, as on a phone (simulateMouseWithTouches).
+		// The project's input settings: the keys and mouse buttons that also press a virtual button.
+		public static void MapButton(string name, params KeyCode[] mapped) { buttonKeys[name] = mapped; }
+
+		// The first touch is also the mouse, as on a phone (simulateMouseWithTouches): it moves the pointer,
+		// which stays where it lifted, and holds mouse button 0 until it ends or is cancelled.
 		public static void SetTouches(params Touch[] t)
 		{
 			m_touches = t ?? new Touch[0];
 			if (m_touches.Length > 0) m_mousePosition = m_touches[0].position;
+			bool down = m_touches.Length > 0 && m_touches[0].phase != TouchPhase.Ended && m_touches[0].phase != TouchPhase.Canceled;
+			if (down || touchHoldsMouse) SetMouseButton(0, down);
+			touchHoldsMouse = down;
 		}
 
 		internal static void EndFrame()
@@ -62,6 +69,7 @@ namespace UnityEngine
 			keys.Clear(); lastKeys.Clear(); buttons.Clear(); lastButtons.Clear(); axes.Clear();
 			m_mousePosition = Vector3.zero;
 			m_touches = new Touch[0];
+			touchHoldsMouse = false;
 			multiTouchEnabled = true;
 		}
 
@@ -72,7 +80,6 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode key) { return !keys.Contains(key) && lastKeys.Contains(key); }
 		public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
 		public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
-		public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
 
 		public static bool anyKey { get { return keys.Count > 0 || buttons.Count > 0; } }
 
@@ -117,10 +124,18 @@ namespace UnityEngine
 			return key;
 		}
 
-		// Virtual buttons and axes (any name: the project's input settings are not here)
+		// Virtual buttons and axes (any name): a button is held when set so, or when a key mapped to it is held.
 
-		public static bool GetButtonDown(string name) { return buttons.Contains(name) && !lastButtons.Contains(name); }
-		public static bool GetButtonUp(string name) { return !buttons.Contains(name) && lastButtons.Contains(name); }
+		public static bool GetButtonDown(string name) { return ButtonHeld(name, buttons, keys) && !ButtonHeld(name, lastButtons, lastKeys); }
+		public static bool GetButtonUp(string name) { return !ButtonHeld(name, buttons, keys) && ButtonHeld(name, lastButtons, lastKeys); }
+
+		static bool ButtonHeld(string name, HashSet<string> heldButtons, HashSet<KeyCode> heldKeys)
+		{
+			KeyCode[] mapped;
+			if (heldButtons.Contains(name)) return true;
+			if (buttonKeys.TryGetValue(name, out mapped)) foreach (KeyCode key in mapped) if (heldKeys.Contains(key)) return true;
+			return false;
+		}
 
 		public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0f; }
 

@@ -16,8 +16,6 @@ namespace UnityEngine
 			registered[path] = o;
 		}
 
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
-
 		public static Object Load(string path, Type type)
 		{
 			Object o;
@@ -26,15 +24,14 @@ namespace UnityEngine
 
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
-
 		internal static void Reset() { registered.Clear(); }
 	}
 
-	// Unity 4 LayerMask: a bit per layer; layer names as the project's tag manager has them.
+	// Unity 4 LayerMask: a bit per layer; layer names as the host gives the project's tag manager's.
 	[Serializable]
 	public struct LayerMask
 	{
-		static readonly string[] layerNames = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Solid Object" };
+		static string[] layerNames = new string[0];
 
 		int m_Mask;
 
@@ -43,11 +40,13 @@ namespace UnityEngine
 		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 		public static implicit operator LayerMask(int mask) { LayerMask m = new LayerMask(); m.m_Mask = mask; return m; }
 
+		// Host side: the project's layer names by number.
+		public static void SetLayerNames(params string[] names) { layerNames = names; }
+
 		public static int NameToLayer(string layerName)
 		{
 			int i = Array.IndexOf(layerNames, layerName);
 			return string.IsNullOrEmpty(layerName) ? -1 : i;
 		}
-
 	}
 }

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine's Screen, QualitySettings and SystemInfo: a plain Android device
-// (the Unity engine is not available here).
+// Stand-in for UnityEngine's Screen, QualitySettings and SystemInfo: a plain Android device, with the quality
+// levels the host gives from the project's settings (the Unity engine is not available here).
 
 namespace UnityEngine
 {
@@ -30,8 +30,6 @@ namespace UnityEngine
 			fullScreen = fullscreen;
 		}
 
-		public static void SetResolution(int w, int h, bool fullscreen, int preferredRefreshRate) { SetResolution(w, h, fullscreen); }
-
 		// Host side: the device's display.
 		public static void SetDisplay(int w, int h)
 		{
@@ -52,8 +50,8 @@ namespace UnityEngine
 
 	public static class QualitySettings
 	{
-		static readonly string[] levels = { "AndroidAAX0", "AndroidAAX2", "AndroidAAX4", "AndroidAAX8" };
-		static readonly int[] levelAntiAliasing = { 0, 2, 4, 8 };
+		static string[] levels = new string[0];
+		static int[] levelAntiAliasing = new int[0];
 		static int level;
 
 		public static int antiAliasing;
@@ -61,6 +59,12 @@ namespace UnityEngine
 
 		public static string[] names { get { return (string[])levels.Clone(); } }
 
+		// Host side: the project's quality levels, each with its anti-aliasing.
+		public static void SetLevels(string[] names, int[] antiAliasing)
+		{
+			levels = names;
+			levelAntiAliasing = antiAliasing;
+		}
 
 		public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
 

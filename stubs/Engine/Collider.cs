@@ -5,28 +5,8 @@ using System;
 
 namespace UnityEngine
 {
-	[Serializable]
-	public struct Bounds
-	{
-		public Vector3 center;
-		public Vector3 size;
-
-		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-
-		public Vector3 extents { get { return size * 0.5f; } set { size = value * 2f; } }
-		public Vector3 min { get { return center - extents; } }
-		public Vector3 max { get { return center + extents; } }
-
-		public bool Contains(Vector3 p)
-		{
-			Vector3 a = min, b = max;
-			return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z;
-		}
-	}
-
 	public class PhysicMaterial : Object
 	{
-		public PhysicMaterial() { }
 		public PhysicMaterial(string name) { this.name = name; }
 	}
 
@@ -59,12 +39,6 @@ namespace UnityEngine
 		public bool enabled = true;
 		public bool isTrigger;
 		public PhysicMaterial material;
-
-		// World-space axis-aligned bounds.
-		public Bounds bounds
-		{
-			get { Shape s = GetShape(); return new Bounds(s.center, s.Extents * 2f); }
-		}
 
 		// The rigidbody on this object or the nearest parent, as Unity attaches colliders to bodies.
 		public Rigidbody attachedRigidbody

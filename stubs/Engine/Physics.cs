@@ -41,7 +41,6 @@ namespace UnityEngine
 		public ContactPoint[] contacts { get; private set; }
 		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 		public Transform transform { get { Rigidbody r = rigidbody; return r != null ? r.transform : collider.transform; } }
-		public GameObject gameObject { get { return transform.gameObject; } }
 	}
 
 	public static class Physics

@@ -180,11 +180,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Font : Object
-	{
-		public Font() { }
-		public Font(string name) { this.name = name; }
-	}
+	public class Font : Object { }
 
 	public class Light : Behaviour
 	{
@@ -217,7 +213,6 @@ namespace UnityEngine
 	{
 		public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 		public Rect pixelInset;
-		public Texture texture;
 	}
 
 	public class GUIText : GUIElement

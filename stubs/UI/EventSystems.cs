@@ -1,5 +1,9 @@
-// Stand-in for UnityEngine.EventSystems' EventSystem, AxisEventData and MoveDirection (the Unity engine
-// is not available here). The event system keeps the selected object; no input module drives it.
+// Stand-in for UnityEngine.EventSystems' EventSystem, AxisEventData, MoveDirection and EventTrigger (the Unity
+// engine is not available here). The event system keeps the selected object; no input module drives it: the
+// host presses an EventTrigger (pointer down and up).
+using System.Collections.Generic;
+using UnityEngine.Events;
+
 namespace UnityEngine.EventSystems
 {
 	public enum MoveDirection { Left, Up, Right, Down, None }
@@ -26,6 +30,34 @@ namespace UnityEngine.EventSystems
 			{
 				current = null;
 			}
+		}
+	}
+
+	public class BaseEventData { }
+
+	public enum EventTriggerType { PointerDown, PointerUp }
+
+	// Joins pointer events on its object to the listeners of its entries.
+	public class EventTrigger : MonoBehaviour
+	{
+		public class TriggerEvent : UnityEvent<BaseEventData> { }
+
+		public class Entry
+		{
+			public EventTriggerType eventID;
+			public TriggerEvent callback = new TriggerEvent();
+		}
+
+		public List<Entry> delegates = new List<Entry>();
+
+		public void OnPointerDown(BaseEventData eventData) { Execute(EventTriggerType.PointerDown, eventData); }
+
+		public void OnPointerUp(BaseEventData eventData) { Execute(EventTriggerType.PointerUp, eventData); }
+
+		void Execute(EventTriggerType id, BaseEventData eventData)
+		{
+			foreach (Entry entry in delegates)
+				if (entry.eventID == id) entry.callback.Invoke(eventData);
 		}
 	}
 }

@@ -1,9 +1,12 @@
-// Stand-in for UnityEngine.Events' UnityAction and UnityEvent (the Unity engine is not available here).
+// Stand-in for UnityEngine.Events' UnityAction and UnityEvent, also with one argument (the Unity engine is not
+// available here).
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
+
+	public delegate void UnityAction<T0>(T0 arg0);
 
 	public class UnityEvent
 	{
@@ -19,6 +22,21 @@ namespace UnityEngine.Events
 			foreach (UnityAction call in listeners.ToArray())
 			{
 				call();
+			}
+		}
+	}
+
+	public abstract class UnityEvent<T0>
+	{
+		private readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
+
+		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
+
+		public void Invoke(T0 arg0)
+		{
+			foreach (UnityAction<T0> call in listeners.ToArray())
+			{
+				call(arg0);
 			}
 		}
 	}

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.UI's Selectable, Navigation, Button and Toggle (the Unity engine is not
-// available here). A button's onClick is invoked by whoever presses it (a host or a test).
+// available here). A button's onClick is invoked by whoever presses it (a host or a test); a toggle raises
+// onValueChanged when isOn changes.
 using System;
 using UnityEngine.Events;
 
@@ -30,6 +31,20 @@ namespace UnityEngine.UI
 
 	public class Toggle : Selectable
 	{
-		public bool isOn = true;
+		public class ToggleEvent : UnityEvent<bool> { }
+
+		public ToggleEvent onValueChanged = new ToggleEvent();
+		private bool m_IsOn = true;
+
+		public bool isOn
+		{
+			get { return m_IsOn; }
+			set
+			{
+				if (m_IsOn == value) return;
+				m_IsOn = value;
+				onValueChanged.Invoke(value);
+			}
+		}
 	}
 }

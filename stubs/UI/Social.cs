@@ -18,7 +18,6 @@ namespace UnityEngine.SocialPlatforms
 	{
 		string id { get; }
 		double percentCompleted { get; }
-		bool completed { get; }
 	}
 }
 
@@ -44,7 +43,6 @@ namespace UnityEngine
 		{
 			public string id { get; set; }
 			public double percentCompleted { get; set; }
-			public bool completed { get { return percentCompleted >= 100.0; } }
 		}
 
 		private static LocalUser user = new LocalUser();
