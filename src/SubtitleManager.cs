@@ -103,6 +103,7 @@ public class SubtitleManager : MonoBehaviour {
             {
                 displayedSubtitles[i] = text;
                 renderers[i].Text = text;
+                return;
             }
         }
 

@@ -11,6 +11,11 @@ public class MenuCreditsTests : MenuTest
 		Assert.True(Object.FindObjectOfType<EndScenePlayerDespawnController>().playerDespawned);
 		Assert.Equal(WorldState.State.Outro, WorldState.CurrentState);
 		Assert.Equal(0f, GameObject.Find("Directional light 1").GetComponent<Light>().intensity);
+		Host.RunSeconds(5f);
+		Assert.InRange(GameObject.Find("Sleepwalker").transform.position.x, 4f, 5.5f);	// she stays in her bed
+
+		Press(KeyCode.Escape);	// the credits are left once they have played
+		Assert.Equal(SceneManager.MENU_SCENE, Application.loadedLevelName);
 		Assert.Empty(Host.Exceptions);
 	}
 
