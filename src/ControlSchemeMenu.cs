@@ -203,7 +203,7 @@ public class ControlSchemeMenu : MonoBehaviour
         GUI.SetNextControlName("IndexFingerCrtl");
         bool clicked = Input.GetMouseButton(0) && internalIndexFingerRect.Contains(GUIScaleUtility.GetMousePosition());
         currentIndexFingerStyle.overflow = !fading && (clicked || (activatedButton == ActivatedButton.Touch && !controllerHandler.Interact)) ? Scale(indexFingerStyle.overflow, 0.2f) : indexFingerStyle.overflow;
-        bool indexFinger = GUI.Button(internalIndexFingerRect, string.Empty, currentIndexFingerStyle) || controllerHandler.Interact;
+        bool indexFinger = GUI.Button(internalIndexFingerRect, string.Empty, currentIndexFingerStyle) || (activatedButton == ActivatedButton.Touch && controllerHandler.Interact);
         if (indexFinger && !isFadeOut)
         {
             useVirtualController = false;
@@ -225,7 +225,7 @@ public class ControlSchemeMenu : MonoBehaviour
         GUI.SetNextControlName("OnscreenControllerCrtl");
         bool clicked = Input.GetMouseButton(0) && internalOnscreenControllerRect.Contains(GUIScaleUtility.GetMousePosition());
         currentOnscreenControllerStyle.overflow = !fading && (clicked || (activatedButton == ActivatedButton.VirtualController && !controllerHandler.Interact)) ? Scale(onscreenControllerStyle.overflow, 0.2f) : onscreenControllerStyle.overflow;
-        bool withController = GUI.Button(internalOnscreenControllerRect, string.Empty, currentOnscreenControllerStyle) || controllerHandler.Interact;
+        bool withController = GUI.Button(internalOnscreenControllerRect, string.Empty, currentOnscreenControllerStyle) || (activatedButton == ActivatedButton.VirtualController && controllerHandler.Interact);
         if (withController && !isFadeOut)
         {
             useVirtualController = true;

@@ -98,11 +98,25 @@ public class MenuTests : MenuTest
 	[Theory]
 	[InlineData("IndexFingerCrtl", false)]
 	[InlineData("OnscreenControllerCrtl", true)]
+	[InlineData(null, true)]	// a pad: the stick moves the highlight twice, to the on-screen controller, and interact takes it
 	public void TheChosenControlSchemeIsStoredAndTheWorldSelectFollows(string button, bool virtualController)
 	{
 		OpenMenu();
 		ClickOn("Play");
-		ClickOn(button);
+		if (button != null) ClickOn(button);
+		else
+		{
+			InControl.InputDevice pad = InControl.InputManager.ActiveDevice;
+			for (int i = 0; i < 4; i++)
+			{
+				pad.Direction.SetValue(i % 2 == 0 ? 1f : 0f, 0f);
+				Host.Frame();
+			}
+			pad.Action1.SetValue(1f);
+			Host.Frame();
+			pad.Action1.SetValue(0f);
+			Host.RunSeconds(2f);
+		}
 		Assert.False(PersistenceManager.Configuration.GetBool(MainMenuGUI.SHOW_CONTROLLER_SCHEME_KEY, true));
 		Assert.Equal(virtualController, PersistenceManager.Configuration.GetBool(InitializeGame.VIRTUAL_CONTROLLER_KEY, !virtualController));
 		Assert.Equal(virtualController, ControllerHandler.useVirtualJoystick);
