@@ -569,7 +569,9 @@ public class ControllerHandler : MonoBehaviour
 
     private void BindKeys()
     {
+        #if (UNITY_ANDROID || UNITY_IPHONE) && !UNITY_EDITOR
         isMobile = true;
+        #endif
         interact1Button = KeyCode.Joystick1Button14;
         interact2Button = KeyCode.Joystick1Button15;
         backButton1 = KeyCode.Joystick1Button13;

@@ -31,7 +31,9 @@ public class InitializeGame : MonoBehaviour
 
         AchievementManager.Instance.ConnectUser();
 
+        #if UNITY_ANDROID && !UNITY_EDITOR
         GlobalVariables.isAndroidTV = IsAndroidTV();
+        #endif
         ControllerHandler.useVirtualJoystick = PersistenceManager.Configuration.GetBool(VIRTUAL_CONTROLLER_KEY, false);
 
         // Audio defaults to on, and ToggleSound is called only when the stored value is false.
