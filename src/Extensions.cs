@@ -208,15 +208,17 @@ public static class Extensions {
     }
 
     public static bool HasTag(this UnityEngine.GameObject o, string tag) {
-        return o.tag.ToLower().Contains(tag.ToLower());
+        return string.Equals(o.tag, tag, System.StringComparison.OrdinalIgnoreCase);
     }
 
     public static void AddTag(this UnityEngine.GameObject o, string tag) {
-        o.tag = o.tag + tag + ", ";
+        o.tag = tag;
     }
 
     public static void RemoveTag(this UnityEngine.GameObject o, string tag) {
-        o.tag = o.tag.Replace(tag + ", ", string.Empty);
+        if (o.HasTag(tag)) {
+            o.tag = "Untagged";
+        }
     }
 
     public static UnityEngine.Vector3 Mul(this UnityEngine.Vector3 v, UnityEngine.Vector3 vector) {
@@ -229,7 +231,7 @@ public static class Extensions {
     public static UnityEngine.Vector3 Right(this UnityEngine.Vector3 v) {
         UnityEngine.Vector3 right;
         right.x = v.z;
-        right.y = v.y;
+        right.y = 0f;
         right.z = -v.x;
         return right;
     }
@@ -370,7 +372,10 @@ public static class Extensions {
     }
 
     public static System.Collections.Generic.IEnumerable<T> GetEnumerable<T>(System.Collections.Generic.IEnumerator<T> enumerator) {
-        enumerator.Reset();
+        try {
+            enumerator.Reset();
+        } catch (System.NotSupportedException) {
+        }
         while (enumerator.MoveNext()) {
             yield return enumerator.Current;
         }

@@ -1,6 +1,6 @@
 /*
  * Lets the player pick up, carry and put down the carriable objects: objects on the "Solid Object"
- * layer whose tag holds "Apple" or "Fish" (the tag picks the carrying pose). objectInFront is the
+ * layer tagged "Apple" or "Fish" (the tag picks the carrying pose). objectInFront is the
  * carriable within reach ahead of the player and, while held, the carried object (a child of the
  * player). An interaction (a tap that PlayerRaycastMovement turns into InputState.Interact, or the
  * controller's interact button) lifts it over pickUpTime (PickingUp, then PickedUpApple or

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -24,6 +26,25 @@ public class DataLibraryTests : GameTest
 	{
 		Assert.Equal(Vector3.down, new Vector3(0.3f, -0.9f, 0.1f).ToClosestDirection(Vector3.down, Vector3.right, Vector3.forward));
 		Assert.Equal(Vector3.left, new Vector3(-0.9f, 0.1f, 0.2f).ToClosestWorldDirection());
+		Assert.Equal(Vector3.back, new Vector3(1f, 1f, 0f).Right());	// level, at a right angle to the direction
+		Assert.Equal(new Vector3(-1f, 1f, 0f), new Vector3(1f, 1f, 0f).Up());
+	}
+
+	// A tag added to an object is one the engine knows, so the object is found by it.
+	[Fact]
+	public void AnAddedTagIsTheObjectsTag()
+	{
+		GameObject fish = new GameObject("Fish");
+		fish.AddTag("Fish");
+		Assert.Same(fish, GameObject.FindWithTag("Fish"));
+		Assert.True(fish.HasTag("fish"));
+	}
+
+	// Any enumerator can be walked as an enumerable, also one that cannot be reset.
+	[Fact]
+	public void AnEnumeratorThatCannotBeResetIsWalked()
+	{
+		Assert.Equal(new[] { 2, 4 }, Extensions.GetEnumerable(new List<int> { 1, 2 }.Select(i => i * 2).GetEnumerator()));
 	}
 
 	// The sleepwalker turns by finding its direction among the four.
