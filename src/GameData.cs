@@ -100,7 +100,7 @@ public abstract class GameData<T> where T : class
 
 	public bool Save(T game)
 	{
-		return Save(DEFAULT_USER, string.Empty, game);
+		return Save(DEFAULT_USER, game);
 	}
 
 	public bool AutoSave(string user, string name, T game)
@@ -137,7 +137,14 @@ public abstract class GameData<T> where T : class
 
 	public T GetLatestSave(string user)
 	{
-		return Load(GetLatestHeader(user));
+		ISaveGameHeader header = GetLatestHeader(user);
+
+		if(header == null)
+		{
+			return null;
+		}
+
+		return Load(header);
 	}
 
 	T Load(ISaveGameHeader header)

@@ -37,6 +37,7 @@ public class DataSaveTests : GameTest
 		Assert.Equal("Morning", saves.GetLatestHeader("anna").Name);
 		Assert.True(saves.DeleteAll("anna"));
 		Assert.Empty(saves.GetHeaders("anna"));
+		Assert.Null(saves.GetLatestSave("anna"));
 		Assert.Single(saves.GetHeaders("ben"));
 		Assert.Empty(Host.Exceptions);
 	}
