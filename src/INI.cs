@@ -156,7 +156,7 @@ public class INI
 
 		for(int i = 0; i < value.Length; ++i)
 		{
-			if(value[i] == '\n')
+			if(value[i] == '\n' || value[i] == ';' || value[i] == '#')
 			{
 				return false;
 			}
@@ -236,7 +236,7 @@ public class INI
 					{
 						break;
 					}
-					else if(char.IsLetter(c))
+					else if(char.IsLetterOrDigit(c) || c == '_')
 					{
 						strBuilder.Append(c);
 						parseState = ParseState.ParseName;
@@ -322,7 +322,7 @@ public class INI
 
 						parseState = ParseState.SearchEquals;
 					}
-					else if(char.IsLetter(c))
+					else if(char.IsLetterOrDigit(c) || c == '_')
 					{
 						strBuilder.Append(c);
 					}
@@ -360,14 +360,12 @@ public class INI
 					{
 						break;
 					}
-					else if(char.IsLetterOrDigit(c))
+					else
 					{
 						strBuilder.Append(c);
 						parseState = ParseState.ParseValue;
 						break;
 					}
-
-					return LineType.Error;
 				}
 				case ParseState.ParseValue:
 				{

@@ -79,7 +79,7 @@ public class DataSettingsTests : GameTest
 		Assert.True(config.Initialize());
 		Assert.True(config.GetBool("Debug"));
 		Assert.Equal("page up", config.GetString("Up"));
-		Assert.Equal("p", config.GetString("Pause", "p"));
+		Assert.Equal("\"p\"", config.GetString("Pause", "p"));
 		Assert.Equal("s", config.GetString("Down", "s"));
 		Assert.Null(config.Get<SaveGameHeader>("LastSave"));
 		Assert.False(config.SetString("Up", "page\nup"));
@@ -94,6 +94,7 @@ public class DataSettingsTests : GameTest
 		Assert.Equal("page up", ini.Get("Up", "Keys"));
 		Assert.Null(ini.Get("Up"));
 		Assert.True(ini.SetKey("Down", "s", "Keys"));
+		Assert.True(ini.SetKey("Player_2", "-1"));	// key names with digits and values of any first character
 		Assert.False(ini.SetKey("Zoom In", "x"));
 
 		INI reread = new INI();
@@ -101,6 +102,7 @@ public class DataSettingsTests : GameTest
 		Assert.Equal("0.5", reread.Get("Volume"));
 		Assert.Equal("s", reread.Get("Down", "Keys"));
 		Assert.Equal("Action1", reread.Get("Jump", "Pad"));
+		Assert.Equal("-1", reread.Get("Player_2"));
 		Assert.True(reread.Delete("Volume"));
 		Assert.False(reread.HasKey("Volume"));
 	}
