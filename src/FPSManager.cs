@@ -60,7 +60,7 @@ public class FPSManager : MonoBehaviour {
         for (int i = 0; i < numTimes; i++) {
             stdDev += Mathf.Pow((1.0f / deltaTimes[i]) - averageFPS, 2);
         }
-        return Mathf.Sqrt(stdDev / (numTimes + 1));
+        return Mathf.Sqrt(stdDev / numTimes);
     }
 
     //Fastforward specific methods
@@ -88,6 +88,6 @@ public class FPSManager : MonoBehaviour {
         for (int i = 0; i < numTimes; i++) {
             stdDev += Mathf.Pow((1 / ffDeltaTimes[i]) - averageFPS, 2);
         }
-        return Mathf.Sqrt(stdDev / (numTimes + 1));
+        return Mathf.Sqrt(stdDev / numTimes);
     }
 }

@@ -25,6 +25,7 @@ public class IngameMenu : MonoBehaviour
     private GameObject bar;
     private RectTransform barTransform;
     private Image barImage;
+    private Color barColor;
     
     struct MenuStructure
     {
@@ -78,6 +79,7 @@ public class IngameMenu : MonoBehaviour
         barTransform = cachedTransform.GetChild(BAR).GetComponent<RectTransform>();
         bar = barTransform.gameObject;
         barImage = bar.GetComponent<Image>();
+        barColor = barImage.color;
         barStartingPosition = 0f;
         optionsBarTargetPositionFactor = barTransform.position.y / Screen.height;
         nextLevelBarTargetPositionFactor = optionsBarTargetPositionFactor * 0.5f;
@@ -202,6 +204,7 @@ public class IngameMenu : MonoBehaviour
         EventSystem.current.SetSelectedGameObject(null);
 
         bar.SetActive(false);
+        barImage.color = barColor;
 
         RemoveButtons();
         isMoving = false;
@@ -232,7 +235,7 @@ public class IngameMenu : MonoBehaviour
         HandleRetry();
         if(MenuShown)
         {
-            if(!isMoving && Time.time - nextLevelMenuOpenTime > 2.5f)
+            if(!isMoving && currentMenuStructure.name == nextLevel.name && Time.time - nextLevelMenuOpenTime > 2.5f)
             {
                 barImage.color = Color.Lerp(barFlashColor1, barFlashColor2, Mathf.PingPong(Time.time - nextLevelMenuOpenTime - 2.5f, 1f));
             }

@@ -190,7 +190,7 @@ public static class Interpolate
 			
 		// Values with no case fall back to the linear curve.
 		default:
-                Debug.LogWarning("Interpolation: {0} is unhandled. Defaulting to linear.");
+                Debug.LogWarning(string.Format("Interpolation: {0} is unhandled. Defaulting to linear.", interpolation));
                 return Linear(t);
         }
     }
