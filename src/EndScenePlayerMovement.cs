@@ -469,7 +469,7 @@ public class EndScenePlayerMovement : Script
         }
         else
         {
-            v = (Vector2) mainCamera.ScreenToViewportPoint(Input.GetTouch(0).position);
+            v = Input.GetTouch(0).position;
         }
 
         Vector2 distance = center - v;

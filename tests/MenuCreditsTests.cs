@@ -24,6 +24,10 @@ public class MenuCreditsTests : MenuTest
 	{
 		Load(SceneManager.CREDITS_SCENE);
 		Host.RunSeconds(2f);
+		Input.SetTouches(new Touch(0, new Vector2(640f, 370f), TouchPhase.Stationary));	// a finger held in the blocked centre
+		Host.RunSeconds(0.5f);
+		Assert.False(Object.FindObjectOfType<EndScenePlayerMovement>().IsMoving);
+		Input.SetTouches();
 		Press(KeyCode.Escape);
 		Assert.Equal(SceneManager.MENU_SCENE, Application.loadedLevelName);
 		Assert.Empty(Host.Exceptions);
