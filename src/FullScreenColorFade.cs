@@ -53,11 +53,13 @@ public class FullScreenColorFade : MonoBehaviour {
     }
     
     public void FadeIn() {
+        fadeOutCallbacks.Clear();
         targetT = 0;
         fading = true;
     }
 
     public void FadeOut() {
+        fadeInCallbacks.Clear();
         targetT = 1;
         fading = true;
     }

@@ -125,6 +125,20 @@ public class FxCutsceneTests : GameTest
 		Assert.Empty(Host.Exceptions);
 	}
 
+	[Fact]
+	public void AFadeInDropsTheCallbackOfTheFadeOutItInterrupts()
+	{
+		FullScreenColorFade fade = new GameObject("Fade", typeof(FullScreenColorFade)).GetComponent<FullScreenColorFade>();
+		Host.Frame();
+		int calls = 0;
+		fade.FadeOut(() => calls++);
+		fade.FadeIn();
+		Host.RunSeconds(1.2f);
+		fade.FadeOut();
+		Host.RunSeconds(1.2f);
+		Assert.Equal(0, calls);
+	}
+
 	// With a pad: down picks Restart, up then picks Skip, and the action button takes it.
 	[Fact]
 	public void APadPicksSkipAfterACancelledMovie()
