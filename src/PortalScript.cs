@@ -53,7 +53,7 @@ public class PortalScript : Script
 
     private void LateUpdate ()
     {
-        if (!textureSet)
+        if (!textureSet && HasLink)
         {
             SetTexture();
             textureSet = true;

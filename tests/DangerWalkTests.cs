@@ -115,6 +115,7 @@ public class DangerWalkTests : DangerLevelTest
 			GameObject a = Portal(new Vector3(2f, 0f, 0f), Vector3.right), b = Portal(new Vector3(1f, 0f, 1f), Vector3.left);
 			a.GetComponentInChildren<PortalScript>().linkedPortal = b;
 			b.GetComponentInChildren<PortalScript>().linkedPortal = a;
+			Portal(new Vector3(-3f, 0f, 3f), Vector3.right);	// one with no link
 		});
 		Assert.True(RunUntil(() => Movement.MoveDirection == Vector3.left));
 		AssertAt(1f, 1f);
