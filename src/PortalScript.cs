@@ -63,7 +63,7 @@ public class PortalScript : Script
     private void OnTriggerEnter (Collider collider)
     {
         var gameObject = collider.GetTopLevelTransform ().gameObject;
-        if (!gameObjects.Contains (gameObject) && !linkedPortalScript.gameObjects.Contains(gameObject))
+        if (!gameObjects.Contains (gameObject) && (!HasLink || !linkedPortalScript.gameObjects.Contains(gameObject)))
         {
             gameObjects.Add (gameObject);
         }
