@@ -154,7 +154,7 @@ public class CameraDanger : MonoBehaviour {
 		}
 
 		// Replaces the suspense loop with a single play of suspenceStop.
-		if (SleepwalkerState.CurrentState == SleepwalkerState.State.Falling && suspenseSource.enabled) {
+		if (SleepwalkerState.CurrentState == SleepwalkerState.State.Falling && suspenseSource.enabled && suspenseSource.clip != suspenceStop) {
 			suspenseSource.Stop();
 			suspenseSource.loop = false;
 			suspenseSource.clip = suspenceStop;

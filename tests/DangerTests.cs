@@ -77,6 +77,7 @@ public class DangerTests : DangerLevelTest
 
 		Assert.True(RunUntil(() => SleepwalkerState.CurrentState == SleepwalkerState.State.FallingToDeath));
 		Assert.Equal("Suspense stop", suspense.clip.name);
+		Assert.True(suspense.time > 0.1f);	// started once, it plays on while she falls
 		Assert.True(RunUntil(() => SleepwalkerState.CurrentState == SleepwalkerState.State.Respawned));
 		Assert.Equal(false, lastDanger);
 		Assert.Equal(WorldState.State.ShortPause, WorldState.CurrentState);
