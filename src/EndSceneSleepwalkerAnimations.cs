@@ -105,8 +105,6 @@ public class EndSceneSleepwalkerAnimations : Script
                 trainWhale.PlayBobAnimation += this.AnimationEventHandler;
             }
         }
-
-        FallController.PlayAnimation += this.AnimationEventHandler;
     }
 
     void Update () 
