@@ -107,6 +107,15 @@ public class EndSceneSleepwalkerAnimations : Script
         }
     }
 
+    void OnDestroy()
+    {
+        // The static events outlive this object, so its handler leaves them with it.
+        EndSceneSleepwalkerState.PlayAnimation -= this.AnimationEventHandler;
+        FallController.PlayAnimation -= this.AnimationEventHandler;
+        RailBobCollider.PlayAnimation -= this.AnimationEventHandler;
+        Train.PlaySleepwalkerAnimation -= this.AnimationEventHandler;
+    }
+
     void Update () 
     {
         playBedAni();
