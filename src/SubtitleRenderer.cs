@@ -52,7 +52,7 @@ public class SubtitleRenderer : MonoBehaviour {
                 }
 
                 bool shouldBeEnabled = ShouldBeEnabled();
-                if (cachedText.enabled != shouldBeEnabled)
+                if (cachedText.enabled != shouldBeEnabled || shouldBeEnabled)
                 {
                     if (shouldBeEnabled)
                     {

@@ -54,5 +54,10 @@ public class FxSubtitleTests : GameTest
 		SubtitleManager.ShowCenterSubtitle("Zzz");
 		Host.Frame();
 		Assert.True(Row("CenterSubtitleLayout", 0).enabled);
+
+		int size = Row("CenterSubtitleLayout", 0).fontSize;
+		SubtitleManager.ShowCenterSubtitle("Zzz... where am I? This is not my bed!");	// a longer line in the shown row
+		Host.Frame();
+		Assert.True(Row("CenterSubtitleLayout", 0).fontSize < size);
 	}
 }
