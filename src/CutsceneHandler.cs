@@ -82,13 +82,13 @@ public class CutsceneHandler : Script {
 		if(previousTarget.types != null) {
 			for(int i = 0; i < previousTarget.types.Length; i++) {
 				switch(previousTarget.types[i]) {
-				case FadeType.FadeScreenIn: blackTexture.color = blackTexture.color.ReplaceA(Interpolate.Get(1f, 0f, progression, currentTarget.interpolationToNext)); break;
-				case FadeType.FadeScreenOut: blackTexture.color = blackTexture.color.ReplaceA(Interpolate.Get(0f, 1f, progression, currentTarget.interpolationToNext)); break;
-				case FadeType.FadeSoundIn: Audio.volume = Interpolate.Get(0f, startVolume, progression, currentTarget.interpolationToNext); break;
-				case FadeType.FadeSoundOut: Audio.volume = Interpolate.Get(startVolume, 0f, progression, currentTarget.interpolationToNext); break;
+				case FadeType.FadeScreenIn: blackTexture.color = blackTexture.color.ReplaceA(Interpolate.Get(1f, 0f, progression, previousTarget.interpolationToNext)); break;
+				case FadeType.FadeScreenOut: blackTexture.color = blackTexture.color.ReplaceA(Interpolate.Get(0f, 1f, progression, previousTarget.interpolationToNext)); break;
+				case FadeType.FadeSoundIn: Audio.volume = Interpolate.Get(0f, startVolume, progression, previousTarget.interpolationToNext); break;
+				case FadeType.FadeSoundOut: Audio.volume = Interpolate.Get(startVolume, 0f, progression, previousTarget.interpolationToNext); break;
 				case FadeType.Movement: 
-					mainCamera.transform.position = Interpolate.Get(previousTarget.transform.position, currentTarget.transform.position, progression, currentTarget.interpolationToNext);
-					mainCamera.orthographicSize = Interpolate.Get(previousTarget.camera.orthographicSize, currentTarget.camera.orthographicSize, progression, currentTarget.interpolationToNext);
+					mainCamera.transform.position = Interpolate.Get(previousTarget.transform.position, currentTarget.transform.position, progression, previousTarget.interpolationToNext);
+					mainCamera.orthographicSize = Interpolate.Get(previousTarget.camera.orthographicSize, currentTarget.camera.orthographicSize, progression, previousTarget.interpolationToNext);
 					break;
 				}
 			}
