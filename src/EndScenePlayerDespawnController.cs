@@ -75,7 +75,7 @@ public class EndScenePlayerDespawnController : Script
 
             t += spawAniSpeed * Time.deltaTime;
 
-            Transform.LookAt(new Vector3(end.x, 0, end.z), Vector3.up);
+            Transform.LookAt(new Vector3(end.x, Transform.position.y, end.z), Vector3.up);
 
             if (t >= 1f)
             {

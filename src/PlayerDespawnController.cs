@@ -67,7 +67,7 @@ public class PlayerDespawnController : Script {
 			}
 
 			t += spawAniSpeed * Time.deltaTime;
-			transform.LookAt(new Vector3(end.x, 0, end.z), Vector3.up);
+			transform.LookAt(new Vector3(end.x, transform.position.y, end.z), Vector3.up);
 
 			if(t >= 1.0)
 			{
