@@ -35,6 +35,7 @@ public class EndSceneWinCamera : MonoBehaviour {
 		primaryLight = GameObject.Find("Directional light 1").GetComponent<Light>();
 		secondaryLight = GameObject.Find("Directional light 2").GetComponent<Light>();
 		
+		spotlightIntensityStart = spotlight ? spotlight.intensity : 0;
 		primaryLightIntensityStart = primaryLight.intensity;
 		secondarylightIntensityStart = secondaryLight.intensity;
 		ambientStart = RenderSettings.ambientLight;
