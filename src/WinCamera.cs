@@ -36,6 +36,7 @@ public class WinCamera : MonoBehaviour {
 		}
 
 		spotlight = GameObject.Find("Spotlight").GetComponent<Light>();
+		spotlightIntensityStart = spotlight ? spotlight.intensity : 0;
 
 		lightbeam = GameObject.Find("light_beam").transform;
 
