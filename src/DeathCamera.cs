@@ -62,7 +62,8 @@ public class DeathCamera : Script {
 
 			float lerpAmount = (lastTime - (endTime-secondsToMaxBloomIntensity))/ secondsToMaxBloomIntensity;
 
-			if(endTime >= lastTime) {
+			// The first frame past endTime still applies, with lerpAmount clamped to 1 by Lerp.
+			if(endTime >= lastTime - Time.deltaTime) {
 				if (bloomScript.enabled)
 					bloomScript.bloomIntensity = Mathf.Lerp(currentbloomIntensity, maxBloomIntensity, lerpAmount);
 				RenderSettings.ambientLight = Color.Lerp(ambientLightStart, ambientLightEnd, lerpAmount);
