@@ -52,7 +52,7 @@ public class SubtitleRenderer : MonoBehaviour {
                 }
 
                 bool shouldBeEnabled = ShouldBeEnabled();
-                if (cachedText.enabled != shouldBeEnabled || shouldBeEnabled)
+                if (cachedText.enabled || shouldBeEnabled)
                 {
                     if (shouldBeEnabled)
                     {
@@ -80,7 +80,7 @@ public class SubtitleRenderer : MonoBehaviour {
         if (UpdateSizeChanged())
         {
             bool shouldBeEnabled = ShouldBeEnabled();
-            if (cachedText.enabled != shouldBeEnabled || shouldBeEnabled)
+            if (cachedText.enabled || shouldBeEnabled)
             {
                 if (shouldBeEnabled)
                 {
