@@ -69,7 +69,7 @@ public class AchievementManager : MonoBehaviour
 
     private static void LogMessage(string format, params object[] args)
     {
-        Log.Debug("[" + "AchievementManager" + "] " + string.Format(format, args));
+        Log.Debug("[AchievementManager] " + string.Format(format, args));
     }
     //
     // Calls "ConnectUser" on platform.

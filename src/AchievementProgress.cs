@@ -3,7 +3,7 @@ using Assets.Scripts.Achievements;
 
 public class AchievementProgress
 {
-    public AchievementProgress(AchievementType achievementIdentifer) : this(achievementIdentifer, 0)
+    public AchievementProgress(AchievementType achievementType) : this(achievementType, 0)
     {
     }
 
@@ -12,10 +12,10 @@ public class AchievementProgress
 
     }
 
-    public AchievementProgress(AchievementType achievementIdentifer, float progress)
+    public AchievementProgress(AchievementType achievementType, float progress)
     {
         this.Progress = progress;
-        this.AchievementType = achievementIdentifer;
+        this.AchievementType = achievementType;
     }
 
     public float Progress { get; set; }

@@ -12,7 +12,7 @@ namespace Assets.Scripts.Achievements
 
         private static void LogMessage(string format, params object[] args)
         {
-            Log.Debug("[" + "GooglePlayGameServicesAchievements" + "] " + string.Format(format, args));
+            Log.Debug("[GooglePlayGameServicesAchievements] " + string.Format(format, args));
         }
 
         public void Initialize()

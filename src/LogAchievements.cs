@@ -9,7 +9,7 @@ namespace Assets.Scripts.Achievements
 
         private static void LogMessage(string format, params object[] args)
         {
-            Log.Debug("[" + "LogAchievements" + "] " + string.Format(format, args));
+            Log.Debug("[LogAchievements] " + string.Format(format, args));
         }
 
         public void Initialize()
