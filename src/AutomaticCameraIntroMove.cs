@@ -12,7 +12,7 @@ public class AutomaticCameraIntroMove : Script {
 	public float zoomSpeed = 0.4f;
 	public float targetZoom = 3.682635f;
 	private Vector3 startPosition;
-	private float i;
+	private float segmentProgress;
 	private Vector3 endPosition;
 	public static bool showRoundTrip = true;
 	private bool done;
@@ -41,7 +41,7 @@ public class AutomaticCameraIntroMove : Script {
 				endPosition = startPosition;
 			}
 		}
-		i = 0f;
+		segmentProgress = 0f;
 	}
 
 	private void Update() {
@@ -66,17 +66,17 @@ public class AutomaticCameraIntroMove : Script {
 			node = node.nextNode;
 			startPosition = endPosition;
 			endPosition = node.Transform.position;
-			i = 0f;
+			segmentProgress = 0f;
 		}
 	}
 
 	private bool MoveCamera(Vector3 startPosition, Vector3 endPosition) {
 		// Progress grows by speed divided by segment length, so a 4-unit segment at speed 0.4
 		// takes about 10 seconds.
-		i += movementSpeed / Vector3.Distance(startPosition, endPosition) * Time.deltaTime;
-		float t = SigmoidLerp(0f, 1f, i);
+		segmentProgress += movementSpeed / Vector3.Distance(startPosition, endPosition) * Time.deltaTime;
+		float t = SigmoidLerp(0f, 1f, segmentProgress);
 		Transform.position = Vector3.Lerp(startPosition, endPosition, t);
-		return i >= 1f;
+		return segmentProgress >= 1f;
 	}
 
 	private bool ZoomIn() {

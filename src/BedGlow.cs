@@ -12,14 +12,14 @@ public class BedGlow : Script {
     private GameObject bed;
     private Transform sleepwalkerTransform;
     private Transform bedTransform;
-    private float currentBedGlowIntensity;
+    private float startBedGlowIntensity;
     private float maxGamma = 150f;
     private float maxGlowIntensity = 5f;
 
 
     private void Start() {
         bedGlow = GetComponent<GlowEffect>();
-        currentBedGlowIntensity = bedGlow.glowIntensity;
+        startBedGlowIntensity = bedGlow.glowIntensity;
         sleepwalker = GameObject.FindGameObjectWithTag("Sleepwalker");
         bed = GameObject.FindGameObjectWithTag("Bed");
 
@@ -43,8 +43,8 @@ public class BedGlow : Script {
                 float newGamma = (maxGamma / totalRate) * currentRate;
                 newGamma = Mathf.Clamp(newGamma, 0, 255);
 
-                float newIntensity = ((maxGlowIntensity - currentBedGlowIntensity) / totalRate) * currentRate;
-                bedGlow.glowIntensity = currentBedGlowIntensity + newIntensity;
+                float newIntensity = ((maxGlowIntensity - startBedGlowIntensity) / totalRate) * currentRate;
+                bedGlow.glowIntensity = startBedGlowIntensity + newIntensity;
             }
         }
     }

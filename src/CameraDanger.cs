@@ -34,7 +34,7 @@ public class CameraDanger : MonoBehaviour {
 	private bool finishNonDestruction;
 	private SleepwalkerFootprints sleepwalkerFootprints;
 	private float endTime;
-	public CameraDanger.CameraDayCycle timeOfDay;
+	public CameraDayCycle timeOfDay;
 	private GlobalLight globalLight;
 
 	public enum CameraDayCycle {
@@ -44,7 +44,7 @@ public class CameraDanger : MonoBehaviour {
 
 	private void Start() {
 		globalLight = FindObjectOfType<GlobalLight>();
-		Texture2D[] entries = {
+		Texture2D[] eyeTextures = {
 			eyeW1Day,
 			eyeW1Night,
 			eyeW2Day,
@@ -61,7 +61,7 @@ public class CameraDanger : MonoBehaviour {
 				// The index is world parity times two plus day or night. World 1 at night gives 1
 				// * 2 + 1 = 3, which is eyeW2Night; world 2 wraps back to the first-world
 				// textures.
-				t.renderer.material.mainTexture = entries[worldIndex % 2 * 2 + (int)timeOfDay];
+				t.renderer.material.mainTexture = eyeTextures[worldIndex % 2 * 2 + (int)timeOfDay];
 				break;
 			}
 		}
@@ -132,14 +132,14 @@ public class CameraDanger : MonoBehaviour {
 			endTime = Time.time + transitionBetweenShift;
 		}
 		// finishNonDestruction keeps the fade-out running on later frames after the switch from
-		// danger back to None. With a 1-second transition starting at time 10, time 10.5 gives val
+		// danger back to None. With a 1-second transition starting at time 10, time 10.5 gives fadeProgress
 		// 0.5 and volume 0.06.
 		if (((WorldState.CurrentSubState == WorldState.SubState.None && previousWorldSubState == WorldState.SubState.OnTheWayToDestruction) || finishNonDestruction)) {
 			finishNonDestruction = true;
 			lastTime = Time.time;
-			float val = (lastTime - (endTime - transitionBetweenShift)) / transitionBetweenShift;
+			float fadeProgress = (lastTime - (endTime - transitionBetweenShift)) / transitionBetweenShift;
 			if (endTime >= lastTime) {
-				suspenseSource.volume = Mathf.Lerp(0.12f, 0f, val);
+				suspenseSource.volume = Mathf.Lerp(0.12f, 0f, fadeProgress);
 			} else {
 				finishNonDestruction = false;
 			}

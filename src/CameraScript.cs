@@ -51,7 +51,7 @@ public class CameraScript : Script {
 	private Transform player;
 	private Transform sleepWalker;
 
-	private bool interpolate; 
+	private bool interpolating; 
 	private Vector3 interpolateStart; 
 	private float interpolateStartTime;
 	private float interpolateDuration;
@@ -66,7 +66,7 @@ public class CameraScript : Script {
 	private Vector3 yLockedTarget;
 	
 	void Awake() {
-		interpolate = false;
+		interpolating = false;
 		YPlusPortalUnlocked = false;
 		YPlusSlopeUnlocked = false;
 		sleepWalker = GameObject.FindGameObjectWithTag("Sleepwalker").transform;
@@ -177,24 +177,24 @@ public class CameraScript : Script {
 	}
 
 	private bool Interpolate(Vector3 target) {
-		if(!interpolate) {
+		if(!interpolating) {
 			Vector3 distance = target - transform.position;
 
 			if(distance.sqrMagnitude > interpolationTriggerDistance * interpolationTriggerDistance) {
 				interpolateDuration = Mathf.Max(distance.magnitude, float.Epsilon)/ interpolationSpeed;
 				interpolateStart = transform.position;
 				interpolateStartTime = Time.realtimeSinceStartup;
-				interpolate = true; 
+				interpolating = true; 
 			}
 		}
 
-		if(interpolate) {
+		if(interpolating) {
 			float timePassed = (Time.realtimeSinceStartup - interpolateStartTime) / interpolateDuration;
 			float progress = Mathf.Clamp01(timePassed);
 			transform.position = global::Interpolate.Get(interpolateStart, target, progress, interpolation);
 
 			if(progress >= 1) {
-				interpolate = false;
+				interpolating = false;
 			}
 			return true;
 		}
@@ -210,7 +210,7 @@ public class CameraScript : Script {
 		else 
 			heightDiff = 0.0f;
 
-		transform.position = Vector3.MoveTowards(transform.position, sleepWalker.position + sleepWalker.transform.up * heightDiff + positionOffset, cameraSpeed * Time.deltaTime);
+		transform.position = Vector3.MoveTowards(transform.position, sleepWalker.position + sleepWalker.up * heightDiff + positionOffset, cameraSpeed * Time.deltaTime);
 		YPlusTargetUnlocked = true;
 	}
 

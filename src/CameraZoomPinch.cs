@@ -23,7 +23,7 @@ public class CameraZoomPinch : Script {
 	private bool isZooming;
 	
 	private bool interpolating;
-	private float startInterpolate;
+	private float interpolateStartTime;
 	private float interpolateOrigin;
 	private float interpolateTarget;
 
@@ -31,7 +31,7 @@ public class CameraZoomPinch : Script {
 	private float pinchInitiateTime;
 	private float pinchInitiateZoom;
 
-	private float mWheelInput;
+	private float wheelInput;
 	private float controllerInput;
 
 	public bool IsZooming {
@@ -58,7 +58,7 @@ public class CameraZoomPinch : Script {
 
 	private void HandleInterpolation() {
 		if(interpolating) {
-			float progress = Mathf.Clamp01((Time.realtimeSinceStartup - startInterpolate)/ snapDuration);
+			float progress = Mathf.Clamp01((Time.realtimeSinceStartup - interpolateStartTime)/ snapDuration);
 			OrtographicSize.SetValue(Interpolate.Get(interpolateOrigin, interpolateTarget, progress, snapInterpolation));
 
 			if(progress >= 1) {
@@ -68,7 +68,7 @@ public class CameraZoomPinch : Script {
 	}
 
 	private void HandleZoom() {
-		mWheelInput=Input.GetAxis("Mouse ScrollWheel");
+		wheelInput=Input.GetAxis("Mouse ScrollWheel");
 		controllerInput = ControllerHandler.GetRightTriggerAxis ();
 		InputType inputType = InputType.Wheel;
 
@@ -79,8 +79,8 @@ public class CameraZoomPinch : Script {
 			controllerInput = -ControllerHandler.Instance.RightJoyVertical;
 		}
 
-		if (Input.touchCount >= 2 || mWheelInput != 0 || controllerInput != 0) {
-			inputType = mWheelInput != 0 ? InputType.Wheel : (controllerInput != 0) ? InputType.Controller : InputType.Touch;
+		if (Input.touchCount >= 2 || wheelInput != 0 || controllerInput != 0) {
+			inputType = wheelInput != 0 ? InputType.Wheel : (controllerInput != 0) ? InputType.Controller : InputType.Touch;
 			previousOrthographicSize = OrtographicSize.GetValue();
 
 			if(!pinching) {
@@ -156,7 +156,7 @@ public class CameraZoomPinch : Script {
 	private void SetInterpolate(float target) {
 		interpolateTarget = target;
 		interpolateOrigin = OrtographicSize.GetValue();
-		startInterpolate = Time.realtimeSinceStartup;
+		interpolateStartTime = Time.realtimeSinceStartup;
 		interpolating = true;
 	}
 
@@ -164,7 +164,7 @@ public class CameraZoomPinch : Script {
 		float pinchZoom;
 		
 		if(inputType == InputType.Wheel) {
-			pinchZoom = Mathf.Clamp(previousOrthographicSize - mWheelInput * 2.0f, minZoom, maxZoom);
+			pinchZoom = Mathf.Clamp(previousOrthographicSize - wheelInput * 2.0f, minZoom, maxZoom);
 		} else if(inputType == InputType.Controller) {
 			pinchZoom = Mathf.Clamp(previousOrthographicSize - controllerInput * 0.2f, minZoom, maxZoom);
 		} else {

@@ -9,7 +9,7 @@ public class DeathCamera : Script {
 	public float secondsToMaxBloomIntensity = 2;
 
 	private Bloom bloomScript;
-	private float currentbloomIntensity;
+	private float startBloomIntensity;
 
 	private Color ambientLightEnd = new Color(120f/255f,120f/255f,120f/255f);	//0.47058824,0.47058824,0.47058824
 	private Color ambientLightStart;
@@ -17,13 +17,13 @@ public class DeathCamera : Script {
 
 	public AudioSource backToRealitySource;
 	public AudioSource bellSource;
-	private bool backToRealitysoundStarted;
+	private bool backToRealitySoundStarted;
 	private bool bellSourceStarted;
 
 	void Awake () {
 		bloomScript = Camera.main.GetComponent<Bloom>();
 
-		currentbloomIntensity = bloomScript.bloomIntensity;
+		startBloomIntensity = bloomScript.bloomIntensity;
 
 		foreach(Transform t in gameObject.GetComponentsInChildren<Transform>()) {
 			if(t.name == "bg_eye_open") {
@@ -33,7 +33,7 @@ public class DeathCamera : Script {
 		}
 		ambientLightStart = RenderSettings.ambientLight;
 
-		backToRealitysoundStarted = false;
+		backToRealitySoundStarted = false;
 		bellSourceStarted = false;
 	}
 	
@@ -43,13 +43,13 @@ public class DeathCamera : Script {
 			if(!backgroundEye.isPlaying) {
 				backgroundEye.Play();
 				
-				if(backToRealitySource != null && !backToRealitysoundStarted) {
+				if(backToRealitySource != null && !backToRealitySoundStarted) {
 					backToRealitySource.Play();
-					backToRealitysoundStarted = true;
+					backToRealitySoundStarted = true;
 				}			
 			}
 
-			if (bellSource != null && backToRealitysoundStarted && !backToRealitySource.isPlaying && !bellSourceStarted) {
+			if (bellSource != null && backToRealitySoundStarted && !backToRealitySource.isPlaying && !bellSourceStarted) {
 				bellSource.Play();
 				bellSourceStarted = true;
 			}
@@ -65,7 +65,7 @@ public class DeathCamera : Script {
 			// The first frame past endTime still applies, with lerpAmount clamped to 1 by Lerp.
 			if(endTime >= lastTime - Time.deltaTime) {
 				if (bloomScript.enabled)
-					bloomScript.bloomIntensity = Mathf.Lerp(currentbloomIntensity, maxBloomIntensity, lerpAmount);
+					bloomScript.bloomIntensity = Mathf.Lerp(startBloomIntensity, maxBloomIntensity, lerpAmount);
 				RenderSettings.ambientLight = Color.Lerp(ambientLightStart, ambientLightEnd, lerpAmount);
 			}
 		}

@@ -7,7 +7,7 @@ public class EndSceneWinCamera : MonoBehaviour {
     private Color ambientStart;
     private float spotlightIntensityStart;
     private float primaryLightIntensityStart;
-    private float secondarylightIntensityStart;
+    private float secondaryLightIntensityStart;
     private Color nightSkyPlaneStart;
     private Color nightSkyPlaneEnd;
     private Color lightbeamStart;
@@ -37,7 +37,7 @@ public class EndSceneWinCamera : MonoBehaviour {
 		
 		spotlightIntensityStart = spotlight ? spotlight.intensity : 0;
 		primaryLightIntensityStart = primaryLight.intensity;
-		secondarylightIntensityStart = secondaryLight.intensity;
+		secondaryLightIntensityStart = secondaryLight.intensity;
 		ambientStart = RenderSettings.ambientLight;
 		nightSkyPlaneStart = nightSkyPlane.renderer.material.color;
 		nightSkyPlaneEnd = nightSkyPlane.renderer.material.color;
@@ -55,12 +55,12 @@ public class EndSceneWinCamera : MonoBehaviour {
                 endTime = Time.time+secondsToFullSleep;
             }
             if(endTime >= lastTime) {
-                float t = (float) (lastTime - (endTime - secondsToFullSleep)) / secondsToFullSleep;
+                float t = (lastTime - (endTime - secondsToFullSleep)) / secondsToFullSleep;
                 if (spotlight) {
                     spotlight.intensity = Mathf.Lerp(spotlightIntensityStart, spotlightIntensityEnd, t);
                 }
                 primaryLight.intensity = Mathf.Lerp(primaryLightIntensityStart, 0, t);
-                secondaryLight.intensity = Mathf.Lerp(secondarylightIntensityStart, 0, t);
+                secondaryLight.intensity = Mathf.Lerp(secondaryLightIntensityStart, 0, t);
     		    if (nightSkyPlane) {
      		        nightSkyPlane.renderer.material.color = Color.Lerp(nightSkyPlaneStart, nightSkyPlaneEnd, t);
     		    }

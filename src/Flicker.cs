@@ -5,15 +5,15 @@ public class Flicker : MonoBehaviour {
     public float minIntensity = 1.5f;
     public float maxIntensity = 2f;
     
-    private float random = 0;
+    private float noiseOffset = 0;
     
     private void Start() {
-        random = Random.Range(0f, 65535f);
+        noiseOffset = Random.Range(0f, 65535f);
     }
     
     private void Update() {
         if (light.enabled && !animation.isPlaying) {
-            float t = Mathf.PerlinNoise(random, Time.time * 5);
+            float t = Mathf.PerlinNoise(noiseOffset, Time.time * 5);
             light.intensity = Mathf.Lerp(minIntensity, maxIntensity, t);
         }
     }

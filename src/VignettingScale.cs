@@ -17,11 +17,11 @@ public class VignettingScale : Script
 
     void PerformScale()
     {
-        float width = Screen.width/(float)Screen.height;
+        float aspect = Screen.width/(float)Screen.height;
 
         float height = OrtographicSize.GetValue() * 2f * scale;
 
-        width *= height;
+        float width = aspect * height;
 
         Transform.localScale = new Vector3(width, height, 1f);
     }

@@ -25,7 +25,7 @@ public class WinCamera : MonoBehaviour {
 
 	private Light spotlight;
 	
-	private GlobalLight globalColor;
+	private GlobalLight globalLight;
 
 	void Awake () {
 		foreach(Transform t in gameObject.GetComponentsInChildren<Transform>()) {
@@ -52,7 +52,7 @@ public class WinCamera : MonoBehaviour {
 	}
 
 	void Start() {
-		globalColor = FindObjectOfType<GlobalLight>();
+		globalLight = FindObjectOfType<GlobalLight>();
 	}
 
 	void Update () {
@@ -61,7 +61,7 @@ public class WinCamera : MonoBehaviour {
 
 			if(endTime == 0) {
 				endTime = Time.time + secondsToFullSleep;
-				globalColor.State = GlobalLight.LightState.Night;
+				globalLight.State = GlobalLight.LightState.Night;
 			}
 			if(endTime >= lastTime) {
 			float lerpAmount = (lastTime - (endTime-secondsToFullSleep))/ secondsToFullSleep;
