@@ -192,7 +192,7 @@ public abstract class Configuration
 			return false;
 		}
 
-		value = intVal != 0 ? true : false;
+		value = intVal != 0;
 
 		return true;
 	}
@@ -281,9 +281,9 @@ public abstract class Configuration
 
 		try
 		{
-			using(System.IO.MemoryStream str = new System.IO.MemoryStream(System.Convert.FromBase64String(data)))
+			using(System.IO.MemoryStream stream = new System.IO.MemoryStream(System.Convert.FromBase64String(data)))
 			{
-				return formatter.TryDeserialize(str, out value);
+				return formatter.TryDeserialize(stream, out value);
 			}
 		}
 		catch(System.Exception)
@@ -297,11 +297,11 @@ public abstract class Configuration
 	{
 		data = null;
 
-		using(System.IO.MemoryStream str = new System.IO.MemoryStream())
+		using(System.IO.MemoryStream stream = new System.IO.MemoryStream())
 		{
-			if(formatter.Serialize(str, value))
+			if(formatter.Serialize(stream, value))
 			{
-				data = System.Convert.ToBase64String(str.ToArray());
+				data = System.Convert.ToBase64String(stream.ToArray());
 				return true;
 			}
 		}

@@ -107,7 +107,7 @@ public static class Extensions {
         return null;
     }
 
-    private static System.Collections.Generic.IEnumerable<UnityEngine.Transform> GetChildren(this UnityEngine.Transform transform) {
+    private static System.Collections.Generic.IEnumerable<UnityEngine.Transform> GetDescendants(this UnityEngine.Transform transform) {
         var queue = new System.Collections.Generic.Queue<UnityEngine.Transform>();
         queue.Enqueue(transform);
 
@@ -198,7 +198,7 @@ public static class Extensions {
     }
 
     public static UnityEngine.Transform FindChildByName(this UnityEngine.Transform transform, string childName, System.StringComparison comparison) {
-        foreach (var child in transform.GetChildren()) {
+        foreach (var child in transform.GetDescendants()) {
             if (string.Equals(child.name, childName, comparison)) {
                 return child;
             }

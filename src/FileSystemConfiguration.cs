@@ -44,7 +44,7 @@ public class FileSystemConfiguration : Configuration
 			return false;
 		}
 
-		return ini.SetKey(key, value);;
+		return ini.SetKey(key, value);
 	}
 
 	public override bool Initialize()
@@ -80,13 +80,13 @@ public class FileSystemConfiguration : Configuration
 
 	bool CheckVersion()
 	{
-		string v;
+		string storedVersion;
 
-		if(HasKey(VERSION_KEY) && TryGetString(VERSION_KEY, out v))
+		if(HasKey(VERSION_KEY) && TryGetString(VERSION_KEY, out storedVersion))
 		{
-			if(v != Version)
+			if(storedVersion != Version)
 			{
-				LogVersionWarning(v);
+				LogVersionWarning(storedVersion);
 				return false;
 			}
 		}

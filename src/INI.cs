@@ -43,7 +43,7 @@ public class INI
 
 	public bool SetKey(string name, string value)
 	{
-		return SetKey(name, value, string.Empty);
+		return SetKey(name, value, GLOBAL_KEY);
 	}
 
 	public bool SetKey(string name, string value, string section)
@@ -69,7 +69,7 @@ public class INI
 
 	public bool HasKey(string name)
 	{
-		return HasKey(name, string.Empty);
+		return HasKey(name, GLOBAL_KEY);
 	}
 
 	public bool HasKey(string name, string section)
@@ -86,7 +86,7 @@ public class INI
 
 	public bool TryGetValue(string name, out string value)
 	{
-		return TryGetValue(name, string.Empty, out value);
+		return TryGetValue(name, GLOBAL_KEY, out value);
 	}
 
 	public bool TryGetValue(string name, string section, out string value)
@@ -105,7 +105,7 @@ public class INI
 
 	public string Get(string name)
 	{
-		return Get(name, string.Empty);
+		return Get(name, GLOBAL_KEY);
 	}
 
 	public string Get(string name, string section)
@@ -127,7 +127,7 @@ public class INI
 
 	public bool Delete(string name)
 	{
-		return Delete(name, string.Empty);
+		return Delete(name, GLOBAL_KEY);
 	}
 
 	public bool Delete(string name, string section)
@@ -177,15 +177,15 @@ public class INI
 	{
 		string line;
 
-		string section = string.Empty;
+		string section = GLOBAL_KEY;
 
 		while((line = reader.ReadLine()) != null)
 		{
 			string name;
 			string value;
-			string currentSection;
+			string parsedSection;
 
-			switch(TryParseLine(line, out name, out value, out currentSection))
+			switch(TryParseLine(line, out name, out value, out parsedSection))
 			{
 				case LineType.Key:
 				{
@@ -195,7 +195,7 @@ public class INI
 				}
 				case LineType.Section:
 				{
-					section = currentSection;
+					section = parsedSection;
 
 					break;
 				}

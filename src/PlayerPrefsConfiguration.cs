@@ -136,13 +136,13 @@ public class PlayerPrefsConfiguration : Configuration
 
 	bool CheckVersion()
 	{
-		string v;
+		string storedVersion;
 
-		if(HasKey(VERSION_KEY) && TryGetString(VERSION_KEY, out v))
+		if(HasKey(VERSION_KEY) && TryGetString(VERSION_KEY, out storedVersion))
 		{
-			if(v != Version)
+			if(storedVersion != Version)
 			{
-				LogVersionWarning(v);
+				LogVersionWarning(storedVersion);
 				return false;
 			}
 		}
