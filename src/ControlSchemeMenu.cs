@@ -64,18 +64,18 @@ public class ControlSchemeMenu : MonoBehaviour
 
     private WorldSelectMenu worldSelectMenu;
     private MainMenuGUI mainMenu;
-    private ControlSchemeMenu.ActivatedButton activatedButton;
+    private ActivatedButton activatedButton;
     private ControllerHandler controllerHandler;
 
     private void Start()
     {
         controllerHandler = ControllerHandler.Instance;
         worldSelectMenu = GetComponent<WorldSelectMenu>();
-        foreach (MainMenuGUI v in GetComponents<MainMenuGUI>())
+        foreach (MainMenuGUI menu in GetComponents<MainMenuGUI>())
         {
-            if (v.enabled)
+            if (menu.enabled)
             {
-                mainMenu = v;
+                mainMenu = menu;
                 break;
             }
         }
@@ -158,10 +158,10 @@ public class ControlSchemeMenu : MonoBehaviour
         currentOnscreenControllerStyle = new GUIStyle(onscreenControllerStyle);
     }
 
-    private RectOffset Scale(RectOffset rectangle, float scale)
+    private RectOffset Scale(RectOffset offset, float scale)
     {
-        return new RectOffset(Mathf.RoundToInt(rectangle.left * scale), Mathf.RoundToInt(rectangle.right * scale),
-            Mathf.RoundToInt(rectangle.top * scale), Mathf.RoundToInt(rectangle.bottom * scale));
+        return new RectOffset(Mathf.RoundToInt(offset.left * scale), Mathf.RoundToInt(offset.right * scale),
+            Mathf.RoundToInt(offset.top * scale), Mathf.RoundToInt(offset.bottom * scale));
     }
 
     private void CalculateRects()
@@ -327,9 +327,9 @@ public class ControlSchemeMenu : MonoBehaviour
         {
             return;
         }
-        float value = Mathf.Clamp01((Time.time - fadeStart) / this.fadeTime);
-        this.alpha = Mathf.Abs(this.fadeOrigin - value);
-        if (value >= 1.0)
+        float progress = Mathf.Clamp01((Time.time - fadeStart) / this.fadeTime);
+        this.alpha = Mathf.Abs(this.fadeOrigin - progress);
+        if (progress >= 1f)
         {
             this.fading = false;
             this.isFadeOut = false;

@@ -38,11 +38,11 @@ public class ControllerMenu : MonoBehaviour
     private void Start()
     {
         controllerHandler = ControllerHandler.Instance;
-        foreach (MainMenuGUI v in GetComponents<MainMenuGUI>())
+        foreach (MainMenuGUI menu in GetComponents<MainMenuGUI>())
         {
-            if (v.enabled)
+            if (menu.enabled)
             {
-                mainMenu = v;
+                mainMenu = menu;
                 break;
             }
         }

@@ -5,7 +5,7 @@ public class CutsceneHandler : Script {
 	private Camera mainCamera;
 	public ScenePart currentTarget;
 	public ScenePart previousTarget;
-	private int targetInt;
+	private int targetIndex;
 	private float startTime;
 
 	public GUIStyle skiptextStyle;
@@ -37,9 +37,9 @@ public class CutsceneHandler : Script {
 		blackTexture = guiTexture;
 		blackTexture.color = blackTexture.color.ReplaceA(1);
 
-		targetInt = 1;
+		targetIndex = 1;
 		previousTarget = sceneParts[0];
-		currentTarget = sceneParts[targetInt];
+		currentTarget = sceneParts[targetIndex];
 
 		//Place camera in first position
 		mainCamera.orthographicSize = previousTarget.camera.orthographicSize;
@@ -95,14 +95,14 @@ public class CutsceneHandler : Script {
 		}
 
 		if(progression >= 1) {
-			targetInt++;
-			if(targetInt >= sceneParts.Length) {
+			targetIndex++;
+			if(targetIndex >= sceneParts.Length) {
 				SceneManager.Instance.LoadNextLevel();
 				return;
 			}
 
-			previousTarget = sceneParts[targetInt -1];
-			currentTarget = sceneParts[targetInt];
+			previousTarget = sceneParts[targetIndex -1];
+			currentTarget = sceneParts[targetIndex];
 			startTime = Time.time;
 		}
 	}
@@ -112,8 +112,8 @@ public class CutsceneHandler : Script {
 
 		//Calculate location first time:
 		if(!locationCalculated) {
-			Vector2 fontsize = skiptextStyle.CalcSize(new GUIContent(pressText));
-			skiptextLocation = new Rect(Screen.width - fontsize.x - 15, Screen.height - fontsize.y - 15, 20, 20);
+			Vector2 textSize = skiptextStyle.CalcSize(new GUIContent(pressText));
+			skiptextLocation = new Rect(Screen.width - textSize.x - 15, Screen.height - textSize.y - 15, 20, 20);
 			locationCalculated = true;
 		}
 

@@ -64,8 +64,7 @@ public class FPSCounter : Script {
             this.fps = this.accum / this.frames;
 
             if (this.draw) {
-                string format = System.String.Format("{0:F2} FPS, {1:F2} Average", this.fps, averageFps);
-                this.guiText.text = format;
+                this.guiText.text = System.String.Format("{0:F2} FPS, {1:F2} Average", this.fps, averageFps);
                 if (this.fps < 10)
                     this.guiText.material.color = UnityEngine.Color.red;
                 else if (this.fps < 30)

@@ -17,7 +17,7 @@ public class FPSManager : MonoBehaviour {
         currentIndex = 0;
         indexReset = false;
 
-        ffDeltaTimes = new float[sampleSize];
+        ffDeltaTimes = new float[ffSampleSize];
         ffCurrentIndex = 0;
         ffIndexReset = false;
     }
@@ -45,12 +45,12 @@ public class FPSManager : MonoBehaviour {
 
     //Normal specific methods
     public static float GetAverageFPS() {
-        float averageTime = 0;
+        float totalTime = 0;
         int numTimes = indexReset ? sampleSize : currentIndex;
         for (int i = 0; i < numTimes; i++) {
-            averageTime += deltaTimes[i];
+            totalTime += deltaTimes[i];
         }
-        return numTimes / averageTime;
+        return numTimes / totalTime;
     }
 
     public static float GetStandardDeviation() {
@@ -73,12 +73,12 @@ public class FPSManager : MonoBehaviour {
     }
 
     public static float GetAverageFastforwardFPS() {
-        float averageTime = 0;
+        float totalTime = 0;
         int numTimes = ffIndexReset ? ffSampleSize : ffCurrentIndex;
         for (int i = 0; i < numTimes; i++) {
-            averageTime += ffDeltaTimes[i];
+            totalTime += ffDeltaTimes[i];
         }
-        return numTimes / averageTime;
+        return numTimes / totalTime;
     }
 
     public static float GetFastforwardStandardDeviation() {

@@ -51,20 +51,20 @@ public static class GUIScaleUtility {
 
     private static void UpdateAspect() {
         float aspect = (float)Screen.width / (float)Screen.height;
-        var vaspect = new[] {
-            (float)4 / (float)3,
-            (float)16 / (float)10
+        var aspects = new[] {
+            4f / 3f,
+            16f / 10f
         };
 
         int bestAspectID = -1;
 
-        float maximum = float.PositiveInfinity;
+        float smallestDelta = float.PositiveInfinity;
 
-        for (int i = 0; i < vaspect.Length; i++) {
-            float deltaAspect = Mathf.Abs(vaspect[i] - aspect);
-            if (deltaAspect < maximum) {
+        for (int i = 0; i < aspects.Length; i++) {
+            float deltaAspect = Mathf.Abs(aspects[i] - aspect);
+            if (deltaAspect < smallestDelta) {
                 bestAspectID = i;
-                maximum = deltaAspect;
+                smallestDelta = deltaAspect;
             }
         }
 
@@ -89,8 +89,8 @@ public static class GUIScaleUtility {
                 return;
         }
 
-        float scaleW = ((float)Screen.width) / (HEIGHT * (defaultSize.x / defaultSize.y));
-        float scaleH = ((float)Screen.height) / (WIDTH * (defaultSize.y / defaultSize.x));
+        float scaleW = Screen.width / (HEIGHT * (defaultSize.x / defaultSize.y));
+        float scaleH = Screen.height / (WIDTH * (defaultSize.y / defaultSize.x));
 
         scaleFactor.x = scaleW;
         scaleFactor.y = scaleH;
@@ -136,11 +136,11 @@ public static class GUIScaleUtility {
     }
 
     public static Vector2 GetTouchPosition() {
-        Vector2 mousePosition = Vector2.zero;
+        Vector2 touchPosition = Vector2.zero;
         if (Input.touchCount > 0) {
-            mousePosition = Input.GetTouch(0).position;
+            touchPosition = Input.GetTouch(0).position;
         }
-        return new Vector2(mousePosition.x / scaleFactor.x, (Screen.height - mousePosition.y) / scaleFactor.y);
+        return new Vector2(touchPosition.x / scaleFactor.x, (Screen.height - touchPosition.y) / scaleFactor.y);
     }
 
     public static Vector2 GetMousePercent() {

@@ -134,8 +134,8 @@ public class IngameControllerMenu : MonoBehaviour
         GUI.SetNextControlName("BackCrtl");
         // The button is drawn 10% larger while the mouse is held down over it and no fade is
         // running.
-        bool hover = Input.GetMouseButton(0) && internalBackRectangle.Contains(GUIScaleUtility.GetMousePosition());
-        Rect rect = !fading && hover ? Scale(internalBackRectangle, 1.1f) : internalBackRectangle;
+        bool pressed = Input.GetMouseButton(0) && internalBackRectangle.Contains(GUIScaleUtility.GetMousePosition());
+        Rect rect = !fading && pressed ? Scale(internalBackRectangle, 1.1f) : internalBackRectangle;
 
         // GUI.Button is evaluated first so the control is always drawn; the extra checks only
         // block the click during a fade-out or while the overlay is hidden.

@@ -46,7 +46,7 @@ public class IngameMenu : MonoBehaviour
     static string[] PAUSE_MENU = new string[]{"Retry Button", "Main Menu Button", "Sound Button", "Virtual Controller Button"};
     static string[] NEXT_LEVEL = new string[]{"Next Level Button"};
     static string[] RETRY = new string[]{"Main Menu Button", "Retry Button"};
-    MenuStructure menu, retry, nextLevel;
+    MenuStructure pauseMenu, retryMenu, nextLevelMenu;
 
     List<Transform> spaces;
     Transform layout;
@@ -99,9 +99,9 @@ public class IngameMenu : MonoBehaviour
 
     void CreateMenus()
     {
-        menu = CreateMenu("PauseMenu", PAUSE_MENU, PAUSE_MENU[0]);
-        retry = CreateMenu("RetryMenu", RETRY, RETRY[1]);
-        nextLevel = CreateMenu("NextLevel", NEXT_LEVEL, NEXT_LEVEL[0]);
+        pauseMenu = CreateMenu("PauseMenu", PAUSE_MENU, PAUSE_MENU[0]);
+        retryMenu = CreateMenu("RetryMenu", RETRY, RETRY[1]);
+        nextLevelMenu = CreateMenu("NextLevel", NEXT_LEVEL, NEXT_LEVEL[0]);
     }
 
     MenuStructure CreateMenu(string name, string[] buttons, string mainButtonString)
@@ -154,7 +154,7 @@ public class IngameMenu : MonoBehaviour
         if (!SceneManager.Instance.IsCredits)
         {
             currentBarTargetPositionFactor = optionsBarTargetPositionFactor;
-            Open(menu);
+            Open(pauseMenu);
         }
     }
     
@@ -162,13 +162,13 @@ public class IngameMenu : MonoBehaviour
     {
         currentBarTargetPositionFactor = nextLevelBarTargetPositionFactor;
         nextLevelMenuOpenTime = Time.time;
-        Open(nextLevel);
+        Open(nextLevelMenu);
     }
 
     public void OpenRetry()
     {
         currentBarTargetPositionFactor = optionsBarTargetPositionFactor;
-        Open(retry);
+        Open(retryMenu);
     }
 
     void Open(MenuStructure menuStructure)
@@ -220,11 +220,11 @@ public class IngameMenu : MonoBehaviour
         }
     }
 
-    void AddButtons(Transform[] menu)
+    void AddButtons(Transform[] transforms)
     {
-        for (int i = 0; i < menu.Length; i++)
+        for (int i = 0; i < transforms.Length; i++)
         {
-            menu[i].SetParent(layout, true);
+            transforms[i].SetParent(layout, true);
         }
     }
 
@@ -235,7 +235,7 @@ public class IngameMenu : MonoBehaviour
         HandleRetry();
         if(MenuShown)
         {
-            if(!isMoving && currentMenuStructure.name == nextLevel.name && Time.time - nextLevelMenuOpenTime > 2.5f)
+            if(!isMoving && currentMenuStructure.name == nextLevelMenu.name && Time.time - nextLevelMenuOpenTime > 2.5f)
             {
                 barImage.color = Color.Lerp(barFlashColor1, barFlashColor2, Mathf.PingPong(Time.time - nextLevelMenuOpenTime - 2.5f, 1f));
             }

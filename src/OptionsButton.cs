@@ -9,8 +9,8 @@ public class OptionsButton : Option
     private UnityAction buttonEventHandler;
 
     private Selectable selectable;
-    private Text label;
-    private Text value;
+    private Text labelTextElement;
+    private Text valueTextElement;
     private FontSizeFromRectSize valueFontScale;
     private Button cachedButton;
 
@@ -25,8 +25,8 @@ public class OptionsButton : Option
         Transform labelTransform = optionRow.Find("Label");
         Transform valueTransform = optionRow.Find("Value");
 
-        label = labelTransform.GetComponentInChildren<Text>();
-        value = valueTransform.GetComponentInChildren<Text>();
+        labelTextElement = labelTransform.GetComponentInChildren<Text>();
+        valueTextElement = valueTransform.GetComponentInChildren<Text>();
         valueFontScale = valueTransform.GetComponentInChildren<FontSizeFromRectSize>();
         cachedButton = GetComponentInChildren<Button>();
     }
@@ -38,10 +38,10 @@ public class OptionsButton : Option
 
     public override string Label
     {
-        get { return label.text; }
+        get { return labelTextElement.text; }
         set
         {
-            label.text = value;
+            labelTextElement.text = value;
         }
     }
 
@@ -53,7 +53,7 @@ public class OptionsButton : Option
             if (value != null && value.Length > 0)
             {
                 valueText = value[0];
-                this.value.text = valueText;
+                valueTextElement.text = valueText;
             }
         }
     }

@@ -111,7 +111,7 @@ public class OptionsMenu : MonoBehaviour {
 		SetAlpha(0f);
 	}
 	
-	private void LanguageChanged(int obj) {
+	private void LanguageChanged(int language) {
 		SetSettingsValues();
 		allowedValues = GetAllValues();
 		SetOptionsText();
@@ -183,12 +183,12 @@ public class OptionsMenu : MonoBehaviour {
 	
 	private void SetSettingsValues() {
 		string[] offOnValues = GetOffOn();
-		string[] antialiasinigValues = GetAntiAliasing();
+		string[] antialiasingValues = GetAntiAliasing();
 		string[] lowMediumFull = GetLowMediumFull();
 		
 		settingValues = new []{
-			antialiasinigValues,
-			antialiasinigValues,
+			antialiasingValues,
+			antialiasingValues,
 			offOnValues,
 			resolutions,
 			lowMediumFull,

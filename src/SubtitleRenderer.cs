@@ -135,7 +135,7 @@ public class SubtitleRenderer : MonoBehaviour {
     private int FindFontSize(string text, int minFontSize, int maxFontSize)
     {
         Rect rect = cachedRectTransform.rect;
-        Vector2 extends = new Vector2(rect.width, rect.height);
+        Vector2 extents = new Vector2(rect.width, rect.height);
 
         if (maxFontSize <= minFontSize)
         {
@@ -146,16 +146,16 @@ public class SubtitleRenderer : MonoBehaviour {
         int fontSize = minFontSize;
         int lineCount;
 
-        GetLineCount(text, fontSize, extends, out lineCount);
+        GetLineCount(text, fontSize, extents, out lineCount);
         
         int acceptableFontSize = fontSize;
         int desiredLineCount = lineCount;
 
-        // Binary search for the largest font size within the extends, that results in the same number of lines as with minimum font size
+        // Binary search for the largest font size within the extents, that results in the same number of lines as with minimum font size
         while (maxFontSize > minFontSize)
         {
             fontSize = (minFontSize + maxFontSize) / 2;
-            bool fits = GetLineCount(text, fontSize, extends, out lineCount);
+            bool fits = GetLineCount(text, fontSize, extents, out lineCount);
 
             if (fits && (lineCount < desiredLineCount || (fontSize > acceptableFontSize && lineCount == desiredLineCount)))
             {
@@ -173,12 +173,12 @@ public class SubtitleRenderer : MonoBehaviour {
         return acceptableFontSize;
     }
 
-    private bool GetLineCount(string text, int fontSize, Vector2 extends, out int lineCount)
+    private bool GetLineCount(string text, int fontSize, Vector2 extents, out int lineCount)
     {
-        TextGenerationSettings generationSettings = GetGenerationSettings(cachedText, fontSize, extends);
+        TextGenerationSettings generationSettings = GetGenerationSettings(cachedText, fontSize, extents);
         float height = cachedText.cachedTextGeneratorForLayout.GetPreferredHeight(text, generationSettings);
 
-        if (height <= extends.y)
+        if (height <= extents.y)
         {
             float lineHeight = cachedText.cachedTextGeneratorForLayout.GetPreferredHeight(string.Empty, generationSettings);
             lineCount = Mathf.RoundToInt(height/lineHeight);
@@ -205,11 +205,11 @@ public class SubtitleRenderer : MonoBehaviour {
         return Mathf.FloorToInt(value);
     }
 
-    private static TextGenerationSettings GetGenerationSettings(Text text, int fontSize, Vector2 extends)
+    private static TextGenerationSettings GetGenerationSettings(Text text, int fontSize, Vector2 extents)
     {
         var settings = new TextGenerationSettings
         {
-            generationExtents = extends,
+            generationExtents = extents,
             font = text.font,
             richText = text.supportRichText,
             fontSize = fontSize,

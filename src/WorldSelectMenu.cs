@@ -44,11 +44,11 @@ public class WorldSelectMenu : MonoBehaviour
     private void Start()
     {
         controllerHandler = ControllerHandler.Instance;
-        foreach (MainMenuGUI v in GetComponents<MainMenuGUI>())
+        foreach (MainMenuGUI menu in GetComponents<MainMenuGUI>())
         {
-            if (v.enabled)
+            if (menu.enabled)
             {
-                mainMenu = v;
+                mainMenu = menu;
                 break;
             }
         }
