@@ -15,23 +15,23 @@ public class BedScript : Script {
 	public float maxLightSpotAngle = 60f;
 
 	private void Start() {
-		GameObject gameObject = GameObject.FindGameObjectWithTag("Sleepwalker");
-		if (gameObject != null) {
-			sleepwalkerTransform = gameObject.transform;
+		GameObject sleepwalker = GameObject.FindGameObjectWithTag("Sleepwalker");
+		if (sleepwalker != null) {
+			sleepwalkerTransform = sleepwalker.transform;
 		}
 		ambientColor = RenderSettings.ambientLight;
 	}
 
 	private void Update() {
-		Vector2 a;
-		a.x = sleepwalkerTransform.position.x;
-		a.y = sleepwalkerTransform.position.z;
-		Vector2 b;
-		b.x = Transform.position.x;
-		b.y = Transform.position.z;
+		Vector2 sleepwalkerPosition;
+		sleepwalkerPosition.x = sleepwalkerTransform.position.x;
+		sleepwalkerPosition.y = sleepwalkerTransform.position.z;
+		Vector2 bedPosition;
+		bedPosition.x = Transform.position.x;
+		bedPosition.y = Transform.position.z;
 		// Height is ignored. With maxRadius 6, minRadius 2 and distance 4 the ratio is 0.5, which
 		// gives intensity 0.875, spot angle 30 and half the ambient brightness.
-		float distance = Vector2.Distance(a, b);
+		float distance = Vector2.Distance(sleepwalkerPosition, bedPosition);
 		// Beyond maxRadius nothing is written, so the light and ambient colour keep their last
 		// values.
 		if (distance > maxRadius) {

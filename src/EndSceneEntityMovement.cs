@@ -76,7 +76,7 @@ public class EndSceneEntityMovement : Script
     private SoundScript soundScript;
     private SleepWalkerSnoreSound snoreSound;
     private ClockSounds clockSounds;
-    private EntityMovementStates.SubState last;
+    private EntityMovementStates.SubState lastSubState;
 
     public Vector3 MoveDirection
     {
@@ -154,7 +154,7 @@ public class EndSceneEntityMovement : Script
         {
             // Horizontal walking stops while the body falls faster than 3 units per second:
             // velocity.y = -4 sets moves false, -2 sets it true again.
-            moves = Rigidbody.velocity.y > -3 ? true : false;
+            moves = Rigidbody.velocity.y > -3;
         }
     }
 
@@ -231,7 +231,7 @@ public class EndSceneEntityMovement : Script
                 // moves is true again.
                 if (!moves) return;
 
-                if (state.CurrentSubState != last) last = state.CurrentSubState;
+                if (state.CurrentSubState != lastSubState) lastSubState = state.CurrentSubState;
 
                 switch (state.CurrentSubState)
                 {
@@ -609,10 +609,10 @@ public class EndSceneEntityMovement : Script
                         {
                             // The snoring is silenced for the length of the collision clip that
                             // was just played.
-                            AudioClip AC = soundScript.PlayRandom();
-                            if (snoreSound != null && AC != null)
+                            AudioClip clip = soundScript.PlayRandom();
+                            if (snoreSound != null && clip != null)
                             {
-                                snoreSound.Silence(AC.length);
+                                snoreSound.Silence(clip.length);
                             }
                         }
 

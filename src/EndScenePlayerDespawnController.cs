@@ -88,7 +88,7 @@ public class EndScenePlayerDespawnController : Script
             Transform.position = new Vector3(Vector3.Lerp(start, end, t).x, start.y + JumpHeightFunc(t), Vector3.Lerp(start, end, t).z);
             // At t = 1 the player has landed: playerDespawned stops further updates and every
             // child renderer is disabled.
-            if (t >= 1d)
+            if (t >= 1f)
             {
                 playerDespawned = true;
                 foreach (var rend in GameObject.GetComponentsInChildren<Renderer>())

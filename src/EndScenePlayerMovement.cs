@@ -77,8 +77,8 @@ public class EndScenePlayerMovement : Script
         GroundState = GroundState.Floor;
         // Example: a 1920 pixel wide screen with interactionZoneSize 4 gives 76.8, which rounds to
         // 77, so the squared radius is 5929.
-        int a = Mathf.RoundToInt(Screen.width * INV100 * interactionZoneSize);
-        interactionZoneSquareRadius = a * a;
+        int interactionZoneRadius = Mathf.RoundToInt(Screen.width * INV100 * interactionZoneSize);
+        interactionZoneSquareRadius = interactionZoneRadius * interactionZoneRadius;
         objectSpawners = FindObjectsOfType<ObjectSpawner>();
 	    controllerHandler = ControllerHandler.Instance;       
         credits3D = FindObjectOfType<Credits3D>();
@@ -91,9 +91,9 @@ public class EndScenePlayerMovement : Script
     public bool SpawnersDone()
     {
         bool spawnersDone = true;
-        foreach(ObjectSpawner os in objectSpawners)
+        foreach(ObjectSpawner spawner in objectSpawners)
         {
-            if (os.interpolating)
+            if (spawner.interpolating)
             {
                 spawnersDone = false;
                 break;
@@ -462,17 +462,17 @@ public class EndScenePlayerMovement : Script
         // The blocked centre sits at half the screen width and 46% of its height. The pointer must
         // be at least √2000, about 44.7 units, away from it.
         Vector2 center = new Vector2(Screen.width / 2, Screen.height * 0.46f);
-        Vector2 v;
+        Vector2 pointerPosition;
         if ((!useTouchInput || Input.touches.Length <= 0))
         {
-            v = Input.mousePosition.XY();
+            pointerPosition = Input.mousePosition.XY();
         }
         else
         {
-            v = Input.GetTouch(0).position;
+            pointerPosition = Input.GetTouch(0).position;
         }
 
-        Vector2 distance = center - v;
+        Vector2 distance = center - pointerPosition;
         return distance.sqrMagnitude >= 2000;
     }
 

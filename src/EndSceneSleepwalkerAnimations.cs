@@ -44,7 +44,7 @@ public class EndSceneSleepwalkerAnimations : Script
     private bool whaleDeath = false;
     public bool manHoleDeath = false;
 
-    private FallController fallcontroller;
+    private FallController fallController;
     /// <summary>
     /// Last requested animation; starting at MaxValue lets the first real event through the repeat
     /// check.
@@ -57,20 +57,20 @@ public class EndSceneSleepwalkerAnimations : Script
         // Both objects are found by name, so they must exist at Awake.
         cachedBobAni = GameObject.Find("bob-animated").animation;
         cachedBedAni = GameObject.Find("BedModel05").animation;
-        fallcontroller = GetComponentInChildren<FallController>();
+        fallController = GetComponentInChildren<FallController>();
         cachedBobAni["BobWalk"].speed = WalkAnimationSpeed;
    }
 
     void Start () 
     {
-        EndSceneEntityMovement entMove = GameObject.GetComponent<EndSceneEntityMovement>();
-        entMove.PlayAnimation += this.AnimationEventHandler;
+        EndSceneEntityMovement movement = GameObject.GetComponent<EndSceneEntityMovement>();
+        movement.PlayAnimation += this.AnimationEventHandler;
         EndSceneSleepwalkerState.PlayAnimation += this.AnimationEventHandler;
         FallController.PlayAnimation += this.AnimationEventHandler;
         RailBobCollider.PlayAnimation += this.AnimationEventHandler;
         Train.PlaySleepwalkerAnimation += this.AnimationEventHandler;
-        EndSceneGoalTrigger activator = GameObject.Find("Bed").GetComponent<EndSceneGoalTrigger>();
-        activator.PlayAnimation += this.AnimationEventHandler;
+        EndSceneGoalTrigger bedTrigger = GameObject.Find("Bed").GetComponent<EndSceneGoalTrigger>();
+        bedTrigger.PlayAnimation += this.AnimationEventHandler;
         
         GameObject[] dogs = GameObject.FindGameObjectsWithTag("Dog");
         foreach(GameObject dog in dogs)
@@ -79,8 +79,8 @@ public class EndSceneSleepwalkerAnimations : Script
             // name WheelClock.
             if(dog.name.Equals("Dog"))
             {
-                DogBobCollider col = dog.GetComponentInChildren<DogBobCollider>();
-                col.PlayBobAnimation += this.AnimationEventHandler;
+                DogBobCollider dogCollider = dog.GetComponentInChildren<DogBobCollider>();
+                dogCollider.PlayBobAnimation += this.AnimationEventHandler;
             }
         }
 
@@ -91,8 +91,8 @@ public class EndSceneSleepwalkerAnimations : Script
             {
                 // Each clock must contain Model/Detectbob, because the chained Find dereferences
                 // its result.
-                ClockBobCollider col = clock.transform.Find("Model").Find("Detectbob").GetComponent<ClockBobCollider>();
-                col.PlayBobAnimation += this.AnimationEventHandler;
+                ClockBobCollider clockCollider = clock.transform.Find("Model").Find("Detectbob").GetComponent<ClockBobCollider>();
+                clockCollider.PlayBobAnimation += this.AnimationEventHandler;
             }
         }
 
@@ -118,25 +118,25 @@ public class EndSceneSleepwalkerAnimations : Script
 
     void Update () 
     {
-        playBedAni();
+        PlayBedAnimation();
         WakeUpFallTimer();
         InstantRespawn();
         WakeUpDogTimer();
         WakeUpWhaleTimer();
     }
 
-    void AnimationEventHandler(object src, PlayBobAnimationEventArgs paea)
+    void AnimationEventHandler(object sender, PlayBobAnimationEventArgs e)
     {
         // Repeated requests for the current target are dropped, so a stream of Walking events
         // doesn't restart the crossfade.
-        if (this.targetAnimation == paea.AniToPlay) 
+        if (this.targetAnimation == e.AniToPlay) 
         {
             return;
         }
         
-        this.targetAnimation = paea.AniToPlay;
+        this.targetAnimation = e.AniToPlay;
         
-        switch(paea.AniToPlay)
+        switch(e.AniToPlay)
         {
             case PlayBobAnimationEventArgs.AnimationType.Idle:      if (!cachedBobAni.IsPlaying("BobIdle")) 
                                                                     {
@@ -204,7 +204,7 @@ public class EndSceneSleepwalkerAnimations : Script
         }
     }
     
-    void playBedAni()
+    void PlayBedAnimation()
     {
         // Once FallOnBed has arrived, the bed crossfade is reissued every frame; nothing in this
         // class clears the flag.
@@ -261,7 +261,7 @@ public class EndSceneSleepwalkerAnimations : Script
             Transform spawnpoint = GameObject.Find("SleepwalkerSpawnpoint").transform;
             WorldState.SetSubState(WorldState.SubState.None);
 
-            fallcontroller.SnapLerpT = 0f;
+            fallController.SnapLerpT = 0f;
 
             // Clearing the fall flags lets the whole timer sequence run again on the next fall.
             fallToDeath = false;
@@ -271,9 +271,9 @@ public class EndSceneSleepwalkerAnimations : Script
             // The sleepwalker is dropped from 20 units above the spawnpoint, facing the
             // spawnpoint's forward, with its velocity zeroed.
             transform.position = spawnpoint.position + new Vector3(0f, 20f, 0f);
-            EndSceneEntityMovement entMove = GameObject.GetComponent<EndSceneEntityMovement>();
-            entMove.MoveDirection = spawnpoint.forward;
-            transform.LookAt(transform.position + entMove.MoveDirection);
+            EndSceneEntityMovement movement = GameObject.GetComponent<EndSceneEntityMovement>();
+            movement.MoveDirection = spawnpoint.forward;
+            transform.LookAt(transform.position + movement.MoveDirection);
 
             rigidbody.velocity = new Vector3(0f, 0f, 0f);
             transform.SnapWholePosition();

@@ -94,9 +94,9 @@ public class EndSceneSleepwalkerState : Script
         {
             WorldState.SetState(WorldState.State.Playing);
             SetState(SleepwalkerState.State.Walking);
-            EndSceneEntityMovement state = gameObject.GetComponent<EndSceneEntityMovement>();
-            state.state.CurrentState = EntityMovementStates.State.Spawning;
-            state.moves = true;
+            EndSceneEntityMovement movement = gameObject.GetComponent<EndSceneEntityMovement>();
+            movement.state.CurrentState = EntityMovementStates.State.Spawning;
+            movement.moves = true;
         }
     }
     
@@ -165,10 +165,10 @@ public class EndSceneSleepwalkerState : Script
         }
     }
     
-    public static void SetPause(float pause)
+    public static void SetPause(float duration)
     {
         // A later call replaces the end time rather than adding to it.
-        endPauseAt = Time.time + pause;
+        endPauseAt = Time.time + duration;
         WorldState.SetState(WorldState.State.ShortPause);
         SetState(SleepwalkerState.State.Idle);
     }

@@ -8,7 +8,7 @@ public class GoalTrigger : Script
 
     private void OnTriggerEnter(Collider other)
     {
-        if (other.tag == @"Sleepwalker")
+        if (other.tag == "Sleepwalker")
         {
             EventHandler<PlayBobAnimationEventArgs> handler = PlayAnimation;
             if (handler != null)

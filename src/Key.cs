@@ -26,7 +26,7 @@ public class Key : Script
     /// Set once the first drop has started, so that drop happens only once.
     /// </summary>
     private bool firstSpawn;
-    private DoorOpener Door;
+    private DoorOpener door;
     private Material shadow;
     private Transform shadowTransform;
     private Transform modelTransform;
@@ -37,15 +37,15 @@ public class Key : Script
     /// <summary>
     /// The resting position taken in Awake: every drop starts fallHeight above it and ends here.
     /// </summary>
-    private Vector3 position;
+    private Vector3 restingPosition;
 
     void Awake()
     {
         shadowTransform = Transform.FindChild("Container").FindChild("Shadow");
         modelTransform = Transform.FindChild("Container").FindChild("Model");
         shadow = shadowTransform.renderer.material;
-        Door = GameObject.Find("Door").GetComponent<DoorOpener>();
-        position = Transform.position;
+        door = GameObject.Find("Door").GetComponent<DoorOpener>();
+        restingPosition = Transform.position;
         // Every key's Awake clears all subscribers, so listeners must subscribe after the keys
         // have woken.
         KeyCountChanged = null;
@@ -59,9 +59,8 @@ public class Key : Script
             }
             else
             {
-                // Calls the local parameterless Destroy below, which removes both the key object
-                // and its shadow object.
-                Destroy();
+                // Removes both the key object and its shadow object.
+                DestroyWithShadow();
             }
     }
 
@@ -102,7 +101,7 @@ public class Key : Script
             if(!firstSpawn && Time.timeSinceLevelLoad > 4f)
             {
                 spawning = true;
-                Transform.position = position + Vector3.up * fallHeight;
+                Transform.position = restingPosition + Vector3.up * fallHeight;
                 SetVisible(true);
 
                 firstSpawn = true;
@@ -123,7 +122,7 @@ public class Key : Script
         }
     }
 
-    void Destroy()
+    void DestroyWithShadow()
     {
         Destroy(GameObject);
 
@@ -184,12 +183,12 @@ public class Key : Script
 
         keys.Add(this);
 
-        Transform.position = position + Vector3.up * fallHeight;
+        Transform.position = restingPosition + Vector3.up * fallHeight;
         SetVisible(true);
         spawning = true;
 
         // This runs after the key rejoins the set, so the door sees the restored count.
-        Door.CheckKeys();
+        door.CheckKeys();
     }
 
     void FixedUpdate()
@@ -208,19 +207,19 @@ public class Key : Script
 
         // The key moves at most fallSpeed * deltaTime per step: 9.81 at 0.02 s is about 0.196
         // units, so a drop of 10 units takes about 51 steps.
-        Transform.position = Vector3.MoveTowards(Transform.position, position, fallSpeed * Time.deltaTime);
+        Transform.position = Vector3.MoveTowards(Transform.position, restingPosition, fallSpeed * Time.deltaTime);
 
         shadowTransform.position = shadowStartPosition;
 
         // Opacity grows with the distance fallen: 10 units above gives 0, 5 above gives 0.5, and
         // resting gives 1.
-        float t = 1f - (Transform.position.y - position.y) / fallHeight;
+        float t = 1f - (Transform.position.y - restingPosition.y) / fallHeight;
         SetShadowVisibility(t);
 
         // The key snaps into place within 0.1 units, which is a squared distance of 0.01.
-        if(Vector3.SqrMagnitude(Transform.position - position) <= 0.01f)
+        if(Vector3.SqrMagnitude(Transform.position - restingPosition) <= 0.01f)
         {
-            Transform.position = position;
+            Transform.position = restingPosition;
             spawning = false;
             SetShadowVisibility(1f);
         }

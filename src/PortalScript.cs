@@ -145,11 +145,11 @@ public class PortalScript : Script
         o.transform.position = newPosition;
         o.transform.rotation = linkedTransform.rotation;
 
-        EndSceneEntityMovement em = o.GetComponent<EndSceneEntityMovement>();
-        if (em != null)
+        EndSceneEntityMovement movement = o.GetComponent<EndSceneEntityMovement>();
+        if (movement != null)
         {
-            em.MoveDirection = linkedTransform.forward;
-            em.RotateModel (linkedTransform.forward, true);
+            movement.MoveDirection = linkedTransform.forward;
+            movement.RotateModel (linkedTransform.forward, true);
         }
     }
 
@@ -158,12 +158,12 @@ public class PortalScript : Script
         int width = 128;
         int height = 256;
 
-        var t = new RenderTexture(width, height, 24);
-        linkedPortalScript.portalCamera.targetTexture = t;
+        var renderTexture = new RenderTexture(width, height, 24);
+        linkedPortalScript.portalCamera.targetTexture = renderTexture;
         var newTexture = new Texture2D(width, height, TextureFormat.RGB24, false);
         linkedPortalScript.portalCamera.Render();
 
-        RenderTexture.active = t;
+        RenderTexture.active = renderTexture;
         newTexture.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         newTexture.Apply();
 
@@ -171,7 +171,7 @@ public class PortalScript : Script
         RenderTexture.active = null;
 
         renderer.material.SetTexture("_MainTex", newTexture);
-        Destroy(t);
+        Destroy(renderTexture);
     }
 
     public Transform GetEndTransform ()
