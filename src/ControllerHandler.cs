@@ -3,7 +3,7 @@ using InControl;
 
 public class ControllerHandler : MonoBehaviour
 {
-#region singleton
+#region constants
     private static string KEYBOARD_UP_KEY = "Up";
     private static string KEYBOARD_DOWN_KEY = "Down";
     private static string KEYBOARD_LEFT_KEY = "Left";
@@ -16,7 +16,7 @@ public class ControllerHandler : MonoBehaviour
     private static float virtualButtonTimelimit = 0.23f;
     //used for the osx 360 controller
     private static float MAC_360_TRIGGER_ERROR = 0.4285715f;
-#endregion singleton
+#endregion constants
 
     private Vector3 movement = Vector3.zero;
 
@@ -320,7 +320,7 @@ public class ControllerHandler : MonoBehaviour
     void Start()
     {
         inputDevice = InputManager.ActiveDevice;
-        movement = Vector2.zero;
+        movement = Vector3.zero;
         BindKeys();
 
 		GameObject managerObject = GameObject.Find ("MogaControllerManager");

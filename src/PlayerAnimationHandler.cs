@@ -51,12 +51,12 @@ public class PlayerAnimationHandler : MonoBehaviour
     {
         if(moveShadow)
         {
-            float progres = Mathf.Clamp01(playerAnimation["SubobLongIdleStart"].time / 0.3f);
-            if(progres == 1)
+            float progress = Mathf.Clamp01(playerAnimation["SubobLongIdleStart"].time / 0.3f);
+            if(progress == 1)
             {
                 moveShadow = false;
             }
-            shadowCasterTransform.localPosition = shadowCasterStartPosition.ReplaceZ(progres * -0.5f);
+            shadowCasterTransform.localPosition = shadowCasterStartPosition.ReplaceZ(progress * -0.5f);
         }
     }
 
@@ -137,8 +137,8 @@ public class PlayerAnimationHandler : MonoBehaviour
                 else
                 {
                     string animation = "SubobSpawn";
-                    AnimationState state1 = playerAnimation[animation];
-                    animationCross = new AnimationCross(animation, 0, state1.length / SpawnTime);
+                    AnimationState spawnState = playerAnimation[animation];
+                    animationCross = new AnimationCross(animation, 0, spawnState.length / SpawnTime);
                 }
                 lastFall = PlayerState.State.Spawning;
                 break;

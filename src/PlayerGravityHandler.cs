@@ -32,7 +32,7 @@ public class PlayerGravityHandler : Script
 	private RigidbodyConstraints defaultConstraints;
     #endregion
 
-    #region Enter/Exit
+    #region Setup and update
     void Awake()
     {
         gravity = Physics.gravity * gravityFactor;
@@ -133,26 +133,26 @@ public class PlayerGravityHandler : Script
     private void HandleSlopeGravity()
     {
         float t = 0.0f;
-        float tempSubT;
-        float bestSubT = 0.0f;
+        float distance;
+        float bestT = 0.0f;
         float bestDist = float.PositiveInfinity;
         SlopeInformation currentSlope = null;
 
         foreach (var slope in slopes)
         {
             t = GetT(slope);
-            tempSubT = Mathf.Abs(t - SLOPE_ROTATION);
-            if (tempSubT < bestDist)
+            distance = Mathf.Abs(t - SLOPE_ROTATION);
+            if (distance < bestDist)
             {
-                bestDist = tempSubT;
-                bestSubT = t;
+                bestDist = distance;
+                bestT = t;
                 currentSlope = slope;
             }
         }
 
         if (currentSlope != null)
         {
-            SetSlopeGravity(bestSubT, currentSlope);
+            SetSlopeGravity(bestT, currentSlope);
         }
     }
 
@@ -200,8 +200,8 @@ public class PlayerGravityHandler : Script
     private void SetStairsGravity(float t, StairsInformation stairs)
     {
         t = Mathf.Clamp01(t);
-        Vector3 gravity = Vector3.Slerp(stairs.FromGravity, stairs.ToGravity, t);
-        ChangeGravity(gravity);
+        Vector3 direction = Vector3.Slerp(stairs.FromGravity, stairs.ToGravity, t);
+        ChangeGravity(direction);
 
         Quaternion rotation = Quaternion.Slerp(stairs.FromRotation, stairs.ToRotation, t);
         playerMovement.AddedRotation = rotation;
@@ -215,7 +215,7 @@ public class PlayerGravityHandler : Script
             return;
         }
 
-		if((collider.transform).name == "Plane")
+		if(collider.transform.name == "Plane")
 		{
 			planeCount--;
 		}
@@ -261,15 +261,15 @@ public class PlayerGravityHandler : Script
     private void RemoveSlope(int id)
     {
         LinkedListNode<SlopeInformation> current = slopes.First;
-        LinkedListNode<SlopeInformation> tempNext = null;
+        LinkedListNode<SlopeInformation> next = null;
         while (current != null)
         {
-            tempNext = current.Next;
+            next = current.Next;
             if (current.Value.ID == id)
             {
                 slopes.Remove(current);
             }
-            current = tempNext;
+            current = next;
         }
     }
 

@@ -42,9 +42,9 @@ public class PlayerLeash : Script
 		modelTransform = Transform.Find("Model");
 		targetTransform = Transform.Find("Particles");
 		
-		Transform player = base.transform;
-		modelMaterial = player.GetChild("Model").GetComponent<Renderer>().material;
-		particlesMaterial = player.GetChild("Particles").GetComponent<Renderer>().material;
+		Transform leash = base.transform;
+		modelMaterial = leash.GetChild("Model").GetComponent<Renderer>().material;
+		particlesMaterial = leash.GetChild("Particles").GetComponent<Renderer>().material;
 		tilingFactor = modelMaterial.GetTextureScale("_MainTex").y * 0.5f;
 		
 		gravityHandler = Transform.root.GetComponentInChildren<PlayerGravityHandler>();

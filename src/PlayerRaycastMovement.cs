@@ -239,8 +239,8 @@ public class PlayerRaycastMovement: Script
 		// of AddedRotation so "vertical" follows the rotated world.
 		Ray groundRay = new Ray(rigidbody.position, playerGravity.gravityDirection);
 
-		float velocity = ((Quaternion.Inverse(AddedRotation) * Rigidbody.velocity).y);
-		float verticalVelocity = Mathf.Abs(velocity);
+		float verticalVelocity = ((Quaternion.Inverse(AddedRotation) * Rigidbody.velocity).y);
+		float verticalSpeed = Mathf.Abs(verticalVelocity);
 		
 		if (Physics.Raycast(groundRay, colliderRadius, groundMask)) {
 			collider.material = normalFriction;
@@ -268,12 +268,12 @@ public class PlayerRaycastMovement: Script
 				case PlayerState.State.FallingLong:
 					break;
 				case PlayerState.State.FallingShort:
-					if (TimeInAir() > 0.31f && verticalVelocity > 8f) {
+					if (TimeInAir() > 0.31f && verticalSpeed > 8f) {
 						PlayerState.SetState(PlayerState.State.FallingLong);
 					}
 					break;
 				default:
-					if (verticalVelocity > 2.1f) {
+					if (verticalSpeed > 2.1f) {
 						PlayerState.SetState(PlayerState.State.FallingShort);
 						inAir = true;
 						inAirStart = Time.time;
@@ -296,17 +296,17 @@ public class PlayerRaycastMovement: Script
 
 		// Change in vertical speed since the last step. Going from -6 to -0.5 gives 5.5, above
 		// 2.08, with speed 0.5 below 2.1, so Landing is set if the air timer is running.
-		float score = Mathf.Abs(velocity - lastFallVelocity);
-		if (verticalVelocity < 2.1f)
+		float velocityChange = Mathf.Abs(verticalVelocity - lastFallVelocity);
+		if (verticalSpeed < 2.1f)
 		{
 			inAir = false;
-			if (!playerGravity.InGravityChanger && score > 2.08f && TimeInAir() > 0) {
+			if (!playerGravity.InGravityChanger && velocityChange > 2.08f && TimeInAir() > 0) {
 				inAirStart = null;
 				PlayerState.SetState(PlayerState.State.Landing);
 			}
 		}
 		
-		lastFallVelocity = velocity;
+		lastFallVelocity = verticalVelocity;
 	}
 
 	float TimeInAir()
@@ -353,7 +353,7 @@ public class PlayerRaycastMovement: Script
 					PlayerState.SetState(PlayerState.State.Walking);
 
 				if (GroundState == GroundState.Slope && PlayerState.CurrentInteractingState.IsPickedUp()) {
-					Transform.LookAt(target.ReplaceY(base.transform.position.y), Vector3.up);
+					Transform.LookAt(target.ReplaceY(Transform.position.y), Vector3.up);
 				} else {
 					Transform.LookAt(target, -playerGravity.gravityDirection);
 				}
@@ -397,7 +397,7 @@ public class PlayerRaycastMovement: Script
 				// height with world up; otherwise it faces along the target with up opposite to
 				// gravity.
 				if (GroundState == GroundState.Slope && PlayerState.CurrentInteractingState.IsPickedUp()) {
-					Transform.LookAt((hitPoint).ReplaceY(base.transform.position.y), Vector3.up);
+					Transform.LookAt(hitPoint.ReplaceY(Transform.position.y), Vector3.up);
 				} else {
 					Transform.LookAt(Transform.position + target, -playerGravity.gravityDirection);
 				}
@@ -579,11 +579,9 @@ public class PlayerRaycastMovement: Script
 
 	void RotateMovementPlane()
 	{
-		var translation = Transform.position;
-		
 		// The plane sits 0.5 below the player along its up; it is flat on slopes and follows
 		// AddedRotation elsewhere.
-		movementPlane.position = translation - Transform.up * 0.5f;
+		movementPlane.position = Transform.position - Transform.up * 0.5f;
 
 		movementPlane.rotation = Quaternion.identity;
 		

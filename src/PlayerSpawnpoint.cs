@@ -6,8 +6,6 @@ using UnityEngine;
 
 public class PlayerSpawnpoint : Script {
 
-	public PlayerSpawnpoint() { }
-	
 	public static PlayerSpawnpoint Instance {
 		get; 
 		private set;
