@@ -19,12 +19,12 @@ public class AudioHolder : MonoBehaviour {
 
     public void PlayClipOnce(AudioClip clip, bool fadeOtherSounds) {
 
-        GameObject g1 = new GameObject("OneShot", typeof(AudioSource), typeof(DestroyWhenDonePlaying));
-        AudioSource a1 = g1.GetComponent<AudioSource>();
+        GameObject oneShotObject = new GameObject("OneShot", typeof(AudioSource), typeof(DestroyWhenDonePlaying));
+        AudioSource oneShotSource = oneShotObject.GetComponent<AudioSource>();
      
-        DontDestroyOnLoad(g1);
-        a1.clip = clip;
-        a1.Play();
+        DontDestroyOnLoad(oneShotObject);
+        oneShotSource.clip = clip;
+        oneShotSource.Play();
         this.fadeOtherSounds = fadeOtherSounds;
         startingScene = Application.loadedLevel;
     }
@@ -38,8 +38,8 @@ public class AudioHolder : MonoBehaviour {
 
     void FadeOutAllSounds () {
 
-        foreach (AudioSource a in audioSources) {
-            a.volume -= fadeoutSpeed * Time.deltaTime;
+        foreach (AudioSource source in audioSources) {
+            source.volume -= fadeoutSpeed * Time.deltaTime;
         }
     }
     

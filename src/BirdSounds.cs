@@ -43,9 +43,9 @@ public class BirdSounds : MonoBehaviour {
 	}
 
 	private bool AnyBirdVisible() {
-		foreach (Transform transform in birds) {
-			Vector3 vector = Camera.main.WorldToScreenPoint(transform.position);
-			if (vector.x >= 0f && vector.x <= ( float ) Screen.width && vector.y >= 0f && vector.y <= ( float ) Screen.height) {
+		foreach (Transform bird in birds) {
+			Vector3 screenPoint = Camera.main.WorldToScreenPoint(bird.position);
+			if (screenPoint.x >= 0f && screenPoint.x <= Screen.width && screenPoint.y >= 0f && screenPoint.y <= Screen.height) {
 				return true;
 			}
 		}

@@ -41,10 +41,10 @@ public class BlobShadowCaster : Script {
 
             shadowRenderer.enabled = hit.transform.tag != "Ghost";
 
-			var localHit = hit.point;
+			var hitPoint = hit.point;
 			if (!IsShadowBlackListed(hit.transform)) {
 				localShadow.position =
-					localHit +
+					hitPoint +
 					this.transform.TransformPoint(localShadowOffset) - this.transform.position +
 					(hit.transform.tag == "Ramp" ? this.transform.TransformPoint(rampOffset) - this.transform.position : Vector3.zero);
 				
@@ -52,8 +52,8 @@ public class BlobShadowCaster : Script {
 					localShadow.rotation = Quaternion.LookRotation(hit.normal, this.transform.forward) * normalRotation;
 				}
 
-                float tDist = 1-Vector3.Distance(this.Transform.position, localHit)*0.33f;
-                SetShadowVisibility(tDist*shadowOpacity);
+                float distanceFade = 1-Vector3.Distance(this.Transform.position, hitPoint)*0.33f;
+                SetShadowVisibility(distanceFade*shadowOpacity);
 				fadingShadow = false;
 			}
 		} else {

@@ -14,7 +14,4 @@ public class CameraPathNode : Script {
 			Gizmos.DrawLine(this.Transform.position, this.nextNode.transform.position);
 		}
 	}
-
-	public CameraPathNode() : base() {
-	}
 }

@@ -86,8 +86,7 @@ public static class Interpolate
 
     public static Vector2 Get (Vector2 from, Vector2 to, float t, Interpolation interpolation) {
         t = Get(t, interpolation);
-        // The Vector3 built here has z 0 and is converted implicitly to the Vector2 return type.
-        return new Vector3(
+        return new Vector2(
             from.x + (to.x - from.x) * t,
             from.y + (to.y - from.y) * t
             );

@@ -13,7 +13,7 @@ public class MaterialChanger : MonoBehaviour {
 			}
 		}
 		
-		if (Input.GetKeyDown(KeyCode.A) && Input.GetKeyDown(KeyCode.A)) {
+		if (Input.GetKeyDown(KeyCode.A)) {
 			index = (index + 1) % materials.Length;
 			gameObject.renderer.sharedMaterial = materials[index];
 		}

@@ -1,9 +1,7 @@
 /*
- * Declares an empty component that has only a default constructor and adds no behaviour.
+ * Declares an empty component that adds no behaviour.
  */
 using UnityEngine;
 
 public class OuyaGameObject : MonoBehaviour {
-    public OuyaGameObject() : base() {
-    }
 }

@@ -5,19 +5,19 @@
 using UnityEngine;
 
 public class SwanshipAnimationOffset : MonoBehaviour {
-    private Transform transform;
+    private Transform cachedTransform;
     private Vector3 startPosition;
     public Vector3 offset = new Vector3();
 
     private void Awake() {
-        transform = gameObject.transform;
+        cachedTransform = gameObject.transform;
     }
 
     private void Start() {
-        startPosition = transform.position;
+        startPosition = cachedTransform.position;
     }
 
     private void Update() {
-        transform.position = startPosition + offset;
+        cachedTransform.position = startPosition + offset;
     }
 }

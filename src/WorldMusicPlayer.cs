@@ -34,7 +34,7 @@ public class WorldMusicPlayer : Script
 
     void Update()
     {
-        UpdateTimeScale();
+        UpdatePitch();
 
         // The playingDanger flag makes each volume change happen once per transition rather than
         // every frame.
@@ -71,7 +71,7 @@ public class WorldMusicPlayer : Script
         Audio.Play();
     }
 
-    void UpdateTimeScale()
+    void UpdatePitch()
     {
         if(!audioSourcesFound && WorldState.CurrentState == WorldState.State.Playing)
         {
